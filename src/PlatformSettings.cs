@@ -1,0 +1,76 @@
+namespace QUASAREN.Platform
+{
+    using System.Runtime.Serialization;
+
+    using QUASAREN.Platform;
+
+    /// <summary>
+    /// Platform-wide mail, purge and hosting settings.
+    /// </summary>
+    [DataContract]
+    public class PlatformSettings : IExtensibleDataObject
+    {
+        /// <summary>
+        /// Defaults: unread messages purged at 90, SMTP enabled with default credentials and no
+        /// SSL, empty credentials and base URL, flags off.
+        /// </summary>
+        public PlatformSettings()
+        {
+            this.PurgeUnreadMessageThreshold = 90;
+            this.SMTPUseDefaultCredentials = true;
+            this.SMTPEnableSSL = false;
+            this.SMTPUsername = "";
+            this.SMTPPassword = "";
+            this.SMTPEnabled = true;
+            this.DisableQUASARENDatabaseBackupManagement = false;
+            this.NMCBaseURL = "";
+            this.NMCAdminSecuritySetting = false;
+            this.DragonProfessionalHostedEnvironment = false;
+        }
+
+        public int PurgeUnreadMessageThreshold { get; set; }
+        public string SMTPDefaultFromAccount { get; set; }
+        public string SMTPHost { get; set; }
+        /// <summary>
+        /// A string, so the port is not range-checked here.
+        /// </summary>
+        public string SMTPPort { get; set; }
+        public bool SMTPEnableSSL { get; set; }
+        public bool SMTPUseDefaultCredentials { get; set; }
+        public string SMTPUsername { get; set; }
+        public string SMTPPassword { get; set; }
+        public int SMTPMessageFailureRetry { get; set; }
+        public int SMTPMessageRetention { get; set; }
+        public int DisableOrgsOlderThanDays { get; set; }
+        public bool SMTPEnabled { get; set; }
+        public bool DisableQUASARENDatabaseBackupManagement { get; set; }
+        public string NMCBaseURL { get; set; }
+        public int PurgeConvertedUsageTxThresholdDays { get; set; }
+        public bool NMCAdminSecuritySetting { get; set; }
+        public bool DragonProfessionalHostedEnvironment { get; set; }
+
+        /// <summary>
+        /// Two settings objects are equal when their PurgeUnreadMessageThreshold values match;
+        /// other members are not compared.
+        /// </summary>
+        public override bool Equals(object obj)
+        {
+            PlatformSettings p = obj as PlatformSettings;
+            if (p == null)
+                return false;
+            else
+                return this.PurgeUnreadMessageThreshold == p.PurgeUnreadMessageThreshold;
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        public ExtensionDataObject ExtensionData
+        {
+            get;
+            set;
+        }
+    }
+}
