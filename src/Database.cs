@@ -1,0 +1,120 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Dapper;
+using Npgsql;
+
+namespace QUASAREN.Platform
+{
+    /// <summary>
+    /// The PostgreSQL database behind every service: one table per entity, its columns named as
+    /// the data class members, so Dapper fills the data classes.
+    /// </summary>
+    public static class Database
+    {
+        public static string ConnectionString { get; set; }
+
+        public static NpgsqlConnection Open()
+        {
+            var connection = new NpgsqlConnection(ConnectionString);
+            connection.Open();
+            return connection;
+        }
+
+        /// <summary>
+        /// Runs Schema.sql, shipped inside the program, when its tables are missing.
+        /// </summary>
+        public static void CreateSchemaIfMissing()
+        {
+            using (var db = Open())
+            {
+                if (db.ExecuteScalar<bool>("SELECT to_regclass('testobj') IS NOT NULL"))
+                    return;
+                using (var stream = typeof(Database).Assembly.GetManifestResourceStream("QUASAREN.Platform.Schema.sql"))
+                using (var reader = new StreamReader(stream))
+                    db.Execute(reader.ReadToEnd());
+            }
+        }
+
+        public static List<T> Query<T>(string sql, object param = null)
+        {
+            using (var db = Open())
+                return db.Query<T>(sql, param).ToList();
+        }
+
+        public static T Single<T>(string sql, object param, string what)
+        {
+            using (var db = Open())
+            {
+                var found = db.Query<T>(sql, param).FirstOrDefault();
+                if (found == null)
+                    throw QUASARENErrorHandler.Fault(ExceptionErrorCode.NotFound, what + " was not found.");
+                return found;
+            }
+        }
+
+        public static T Scalar<T>(string sql, object param = null)
+        {
+            using (var db = Open())
+                return db.ExecuteScalar<T>(sql, param);
+        }
+
+        /// <summary>
+        /// Runs a change on one row; none changed means the row is not there.
+        /// </summary>
+        public static int Execute(string sql, object param = null, string what = null)
+        {
+            using (var db = Open())
+            {
+                int rows = db.Execute(sql, param);
+                if (rows == 0 && what != null)
+                    throw QUASARENErrorHandler.Fault(ExceptionErrorCode.NotFound, what + " was not found.");
+                return rows;
+            }
+        }
+
+        /// <summary>
+        /// A UID from a path or query value.
+        /// </summary>
+        public static int UID(string value, string what)
+        {
+            int uid;
+            if (!int.TryParse(value, out uid))
+                throw QUASARENErrorHandler.Fault(ExceptionErrorCode.InvalidParameter, what + " must be a number: " + value);
+            return uid;
+        }
+
+    }
+
+    /// <summary>
+    /// The WHERE clause of a search: each filter that was sent adds its condition and its value as
+    /// a parameter; Page adds OFFSET and LIMIT (take 0: all).
+    /// </summary>
+    public class Filter
+    {
+        private readonly List<string> m_conditions = new List<string>();
+        public readonly DynamicParameters Params = new DynamicParameters();
+
+        public Filter Add(string condition, string name, object value)
+        {
+            if (value == null || value as string == "")
+                return this;
+            m_conditions.Add(condition);
+            Params.Add(name, value);
+            return this;
+        }
+
+        public string Where
+        {
+            get { return m_conditions.Count == 0 ? "" : " WHERE " + string.Join(" AND ", m_conditions); }
+        }
+
+        public string Page(int skip, int take)
+        {
+            Params.Add("Skip", Math.Max(0, skip));
+            Params.Add("Take", take > 0 ? take : (int?)null);
+            return " OFFSET @Skip LIMIT @Take";
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+
+namespace QUASAREN.Platform.Objects
+{
+	[DataContract]
+	public class SessionInfo : IExtensibleDataObject
+	{
+		public ExtensionDataObject ExtensionData { get; set; }
+	}
+}

@@ -1,0 +1,77 @@
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.IO;
+using System.Linq;
+using System.ServiceModel;
+using System.ServiceModel.Description;
+using System.Threading;
+using QUASAREN.Platform.Services;
+
+namespace QUASAREN.Platform
+{
+    /// <summary>
+    /// The QUASAREN Platform server: serves every contract over web HTTP at BaseAddress + the
+    /// contract's name without its leading I.
+    /// </summary>
+    public static class Program
+    {
+        /// <summary>
+        /// One ServiceHost per class; Mono's hosts take one class per contract set.
+        /// </summary>
+        public static readonly Type[] ServiceClasses =
+        {
+            typeof(TestSvc),
+        };
+
+        /// <summary>
+        /// Where stored files (transfers, logs) live.
+        /// </summary>
+        public static string FileFolder { get; private set; }
+
+        public static DateTime StartTime { get; private set; }
+
+        public static void Main(string[] args)
+        {
+            var settings = ConfigurationManager.AppSettings;
+            var hosts = Start(settings["BaseAddress"],
+                ConnectionStringEncryptor.Decrypt(settings[ConnectionStringEncryptor.EncryptedSetting]),
+                settings["FileFolder"]);
+            Console.WriteLine("QUASAREN Platform serving at " + settings["BaseAddress"]);
+            Thread.Sleep(Timeout.Infinite);
+            GC.KeepAlive(hosts);
+        }
+
+        /// <summary>
+        /// Creates the schema when its tables are missing and opens the hosts. Main and the tests
+        /// start the program here.
+        /// </summary>
+        public static List<ServiceHost> Start(string baseAddress, string connectionString, string fileFolder)
+        {
+            StartTime = DateTime.UtcNow;
+            Database.ConnectionString = connectionString;
+            FileFolder = Path.GetFullPath(fileFolder);
+            Directory.CreateDirectory(FileFolder);
+            Database.CreateSchemaIfMissing();
+            if (!baseAddress.EndsWith("/"))
+                baseAddress += "/";
+            var hosts = new List<ServiceHost>();
+            foreach (var serviceClass in ServiceClasses)
+            {
+                var host = new ServiceHost(serviceClass, new Uri(baseAddress));
+                var errorHandler = new QUASARENErrorHandler();
+                foreach (var contract in serviceClass.GetInterfaces()
+                    .Where(i => i.IsDefined(typeof(ServiceContractAttribute), false)))
+                {
+                    var endpoint = host.AddServiceEndpoint(contract, new WebHttpBinding(), contract.Name.Substring(1));
+                    endpoint.Behaviors.Add(new WebHttpBehavior());
+                    endpoint.Behaviors.Add(errorHandler);
+                }
+                host.Description.Behaviors.Add(errorHandler);
+                host.Open();
+                hosts.Add(host);
+            }
+            return hosts;
+        }
+    }
+}
