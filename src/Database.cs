@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
 using Dapper;
 using Npgsql;
 
@@ -75,6 +77,56 @@ namespace QUASAREN.Platform
         }
 
         /// <summary>
+        /// The data members of a Post or Put shape that were sent (not null), by name: the
+        /// columns that an Insert or Update writes.
+        /// </summary>
+        public static Dictionary<string, object> Values(object shape)
+        {
+            return shape.GetType().GetProperties()
+                .Where(p => p.IsDefined(typeof(DataMemberAttribute), false))
+                .Select(p => new KeyValuePair<string, object>(p.Name, p.GetValue(shape)))
+                .Where(v => v.Value != null)
+                .ToDictionary(v => v.Key, v => v.Value);
+        }
+
+        /// <summary>
+        /// Inserts a row of the values and answers its UID.
+        /// </summary>
+        public static int Insert(string table, IDictionary<string, object> values)
+        {
+            return Scalar<int>(string.Format("INSERT INTO {0} ({1}) VALUES ({2}) RETURNING UID", table,
+                string.Join(", ", values.Keys), string.Join(", ", values.Keys.Select(k => "@" + k))),
+                new DynamicParameters(values));
+        }
+
+        /// <summary>
+        /// Changes only the columns among the values; an unknown uid answers 404.
+        /// </summary>
+        public static void Update(string table, int uid, IDictionary<string, object> values, string what)
+        {
+            if (values.Count == 0)
+            {
+                Single<int>("SELECT UID FROM " + table + " WHERE UID = @UID", new { UID = uid }, what);
+                return;
+            }
+            var parameters = new DynamicParameters(values);
+            parameters.Add("UID", uid);
+            Execute(string.Format("UPDATE {0} SET {1} WHERE UID = @UID", table,
+                string.Join(", ", values.Keys.Select(k => k + " = @" + k))), parameters, what);
+        }
+
+        /// <summary>
+        /// A Guid from a path or query value.
+        /// </summary>
+        public static Guid Guid(string value, string what)
+        {
+            Guid guid;
+            if (!System.Guid.TryParse(value, out guid))
+                throw QUASARENErrorHandler.Fault(ExceptionErrorCode.InvalidParameter, what + " must be a Guid: " + value);
+            return guid;
+        }
+
+        /// <summary>
         /// A UID from a path or query value.
         /// </summary>
         public static int UID(string value, string what)
@@ -85,6 +137,13 @@ namespace QUASAREN.Platform
             return uid;
         }
 
+        /// <summary>
+        /// An optional UID filter: null when it was not sent.
+        /// </summary>
+        public static int? OptionalUID(string value, string what)
+        {
+            return string.IsNullOrEmpty(value) ? (int?)null : UID(value, what);
+        }
     }
 
     /// <summary>

@@ -22,6 +22,7 @@ namespace QUASAREN.Platform
         public static readonly Type[] ServiceClasses =
         {
             typeof(TestSvc),
+            typeof(UserManagementSvc),
         };
 
         /// <summary>
@@ -58,12 +59,14 @@ namespace QUASAREN.Platform
             var hosts = new List<ServiceHost>();
             foreach (var serviceClass in ServiceClasses)
             {
-                var host = new ServiceHost(serviceClass, new Uri(baseAddress));
+                // No base address: each host would serve its help page there, and Mono lets one
+                // listener have a prefix.
+                var host = new ServiceHost(serviceClass);
                 var errorHandler = new QUASARENErrorHandler();
                 foreach (var contract in serviceClass.GetInterfaces()
                     .Where(i => i.IsDefined(typeof(ServiceContractAttribute), false)))
                 {
-                    var endpoint = host.AddServiceEndpoint(contract, new WebHttpBinding(), contract.Name.Substring(1));
+                    var endpoint = host.AddServiceEndpoint(contract, new WebHttpBinding(), baseAddress + contract.Name.Substring(1));
                     endpoint.Behaviors.Add(new WebHttpBehavior());
                     endpoint.Behaviors.Add(errorHandler);
                 }

@@ -1,11 +1,13 @@
 using System;
 using System.Collections.ObjectModel;
+using System.IO;
 using System.Net;
 using System.Reflection;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.ServiceModel.Description;
 using System.ServiceModel.Dispatcher;
+using System.Xml;
 
 namespace QUASAREN.Platform
 {
@@ -45,8 +47,19 @@ namespace QUASAREN.Platform
                 error = error.InnerException;
             QUASARENExceptionDetail detail;
             var known = error as FaultException<QUASARENExceptionDetail>;
+            var refused = error as Npgsql.PostgresException;
             if (known != null)
                 detail = known.Detail;
+            else if (refused != null && refused.SqlState.StartsWith("23"))
+            {
+                // An integrity rule of the database: a duplicate is a conflict, a missing
+                // reference or value the caller's error.
+                detail = new QUASARENExceptionDetail
+                {
+                    ErrorCode = refused.SqlState == "23505" ? ExceptionErrorCode.Conflict : ExceptionErrorCode.InvalidParameter,
+                    Description = refused.MessageText + (refused.Detail == null ? "" : " " + refused.Detail)
+                };
+            }
             else
             {
                 detail = new QUASARENExceptionDetail
@@ -115,12 +128,38 @@ namespace QUASAREN.Platform
             {
                 try
                 {
-                    m_inner.DeserializeRequest(message, parameters);
+                    m_inner.DeserializeRequest(WithDeleteBody(message), parameters);
                 }
                 catch (Exception e)
                 {
                     throw new TargetInvocationException(Fault(ExceptionErrorCode.InvalidParameter, e.Message));
                 }
+            }
+
+            /// <summary>
+            /// Mono's HTTP channel reads no body for a DELETE (DeleteGroupEnrollment, DeleteGrants
+            /// and DeletePrivileges take one); it is read here from the listener's request.
+            /// </summary>
+            private static Message WithDeleteBody(Message message)
+            {
+                object request;
+                if (!message.IsEmpty || !message.Properties.TryGetValue(HttpRequestMessageProperty.Name, out request)
+                    || ((HttpRequestMessageProperty)request).Method != "DELETE" || OperationContext.Current == null)
+                    return message;
+                const BindingFlags field = BindingFlags.NonPublic | BindingFlags.Instance;
+                object context = OperationContext.Current.RequestContext;
+                object info = context.GetType().GetField("context", field).GetValue(context);
+                var listener = info.GetType().GetField("ctx", field).GetValue(info) as HttpListenerContext;
+                if (listener == null || listener.Request.ContentLength64 <= 0)
+                    return message;
+                var body = new MemoryStream();
+                listener.Request.InputStream.CopyTo(body);
+                body.Position = 0;
+                var read = Message.CreateMessage(message.Version, null, XmlDictionaryReader.CreateTextReader(body, XmlDictionaryReaderQuotas.Max));
+                read.Headers.To = message.Headers.To;
+                read.Properties.CopyProperties(message.Properties);
+                read.Properties[WebBodyFormatMessageProperty.Name] = new WebBodyFormatMessageProperty(WebContentFormat.Xml);
+                return read;
             }
 
             public Message SerializeReply(MessageVersion messageVersion, object[] parameters, object result)

@@ -7,3 +7,143 @@ CREATE TABLE testobj (
     orgUID int NOT NULL,
     Enabled boolean NOT NULL
 );
+
+CREATE TABLE product (
+    UID serial PRIMARY KEY,
+    Guid uuid NOT NULL UNIQUE,
+    Name text NOT NULL
+);
+
+-- The products that the code names: the roles of RoleTypes are theirs.
+INSERT INTO product (Guid, Name) VALUES
+    ('5f0e4d2a-6a1b-4c41-9a55-2f1c7e0b9a01', 'QUASAREN Platform'),
+    ('5f0e4d2a-6a1b-4c41-9a55-2f1c7e0b9a02', 'NMC'),
+    ('5f0e4d2a-6a1b-4c41-9a55-2f1c7e0b9a03', 'Dragon Medical'),
+    ('5f0e4d2a-6a1b-4c41-9a55-2f1c7e0b9a04', 'SpeechAnywhere'),
+    ('5f0e4d2a-6a1b-4c41-9a55-2f1c7e0b9a05', 'DMMR'),
+    ('5f0e4d2a-6a1b-4c41-9a55-2f1c7e0b9a06', 'TurboRecorder'),
+    ('5f0e4d2a-6a1b-4c41-9a55-2f1c7e0b9a07', 'Reporting'),
+    ('5f0e4d2a-6a1b-4c41-9a55-2f1c7e0b9a08', 'MTCollection');
+
+-- UID is the RoleTypes value.
+CREATE TABLE role (
+    UID int PRIMARY KEY,
+    Name text NOT NULL
+);
+
+INSERT INTO role (UID, Name) VALUES
+    (0, 'Unknown'), (1, 'NMCAdministrator'), (2, 'DragonMedicalAuthor'), (3, 'SpeechAnywhere'),
+    (4, 'DMMR'), (5, 'TurboRecorder'), (6, 'Reporting'), (7, 'MTCollection'), (20, 'User'), (50, 'CLU');
+
+CREATE TABLE partner (
+    UID serial PRIMARY KEY,
+    Guid uuid NOT NULL UNIQUE,
+    Name text NOT NULL,
+    OrganizationUID int
+);
+
+CREATE TABLE organization (
+    UID serial PRIMARY KEY,
+    Name text NOT NULL,
+    Address1 text,
+    Address2 text,
+    Address3 text,
+    City text,
+    State text,
+    ZipCode text,
+    CountryCode text,
+    ContactName text,
+    Email text NOT NULL,
+    Id text NOT NULL,
+    NPI text,
+    LicensingMode text NOT NULL DEFAULT 'ByAccount',
+    InstitutionCode text,
+    ActiveDirectoryConnectionString text,
+    PurgeAuditDays int NOT NULL DEFAULT 0,
+    PurgeMessagesDays int NOT NULL DEFAULT 0,
+    DefaultSiteUID int,
+    OnPremiseQUASARENRecorders text,
+    Disabled boolean NOT NULL DEFAULT false,
+    OnPremiseNMSPS360 text,
+    NMCInactivityTimeOutMinutes int NOT NULL DEFAULT 0,
+    ChangePasswordOnFirstLogin boolean NOT NULL DEFAULT false,
+    PasswordExpireDays int NOT NULL DEFAULT 0,
+    NotifyUserPasswordExpireDays smallint NOT NULL DEFAULT 0,
+    PasswordMinimumLength smallint NOT NULL DEFAULT 0,
+    PasswordHasBothUpperLower boolean NOT NULL DEFAULT false,
+    PasswordHasOneNumericalChar boolean NOT NULL DEFAULT false,
+    PasswordHasOneSpecialChar boolean NOT NULL DEFAULT false,
+    OnPremiseQUASARENSpeechAnywhere text,
+    CreatingPartnerUID int REFERENCES partner ON DELETE SET NULL,
+    DevelopmentPartnerUID int REFERENCES partner ON DELETE SET NULL,
+    DateDisabled timestamp,
+    PasswordEnforceHistory smallint NOT NULL DEFAULT 0,
+    PasswordMaxAgeDays smallint NOT NULL DEFAULT 0,
+    PasswordMinAgeDays smallint NOT NULL DEFAULT 0,
+    PasswordMinLength smallint NOT NULL DEFAULT 0,
+    PasswordMustMeetComplexityRequirements boolean NOT NULL DEFAULT false,
+    PasswordResetLinkExpiresAfterHours smallint NOT NULL DEFAULT 0,
+    PasswordLockoutAfterHowManyAttempts smallint NOT NULL DEFAULT 0,
+    PasswordLockoutDurationMinutes smallint NOT NULL DEFAULT 0,
+    NSADevelopmentMode boolean NOT NULL DEFAULT false
+);
+
+ALTER TABLE partner ADD FOREIGN KEY (OrganizationUID) REFERENCES organization ON DELETE SET NULL;
+
+CREATE TABLE site (
+    UID serial PRIMARY KEY,
+    OrganizationUID int NOT NULL REFERENCES organization ON DELETE CASCADE,
+    Name text NOT NULL,
+    SiteID int NOT NULL,
+    Address1 text,
+    Address2 text,
+    City text,
+    State text,
+    ZipCode text,
+    NPI text,
+    UNIQUE (OrganizationUID, SiteID)
+);
+
+CREATE TABLE users (
+    UID serial PRIMARY KEY,
+    OrganizationUID int NOT NULL REFERENCES organization ON DELETE CASCADE,
+    SiteUID int REFERENCES site ON DELETE SET NULL,
+    Login text NOT NULL,
+    PasswordHash text NOT NULL,
+    PasswordSalt text NOT NULL,
+    FirstName text,
+    LastName text,
+    EmailAddress text,
+    NPI text,
+    NHID text,
+    Disabled boolean NOT NULL DEFAULT false
+);
+
+CREATE UNIQUE INDEX users_login ON users (lower(Login));
+
+CREATE TABLE groups (
+    UID serial PRIMARY KEY,
+    OrganizationUID int NOT NULL REFERENCES organization ON DELETE CASCADE,
+    Name text NOT NULL,
+    RoleUID int NOT NULL REFERENCES role,
+    Description text
+);
+
+CREATE TABLE groupenrollment (
+    UID serial PRIMARY KEY,
+    GroupUID int NOT NULL REFERENCES groups ON DELETE CASCADE,
+    UserUID int NOT NULL REFERENCES users ON DELETE CASCADE,
+    Sequence int NOT NULL DEFAULT 0,
+    UNIQUE (GroupUID, UserUID)
+);
+
+-- Settings at each enumSettingLevel level; ObjectId names the organization, site, group, user or
+-- product (null at System level). A user's profile is its User-level settings.
+CREATE TABLE setting (
+    UID serial PRIMARY KEY,
+    Level text NOT NULL,
+    ObjectId int,
+    Name text NOT NULL,
+    Value text,
+    UNIQUE (Level, ObjectId, Name)
+);

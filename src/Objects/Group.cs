@@ -5,7 +5,7 @@ using System.Runtime.Serialization;
 namespace QUASAREN.Platform.Objects
 {
 	/// <summary>
-	/// A group of an organization; it grants its role to its members (Users when include names them).
+	/// A group of an organization; it grants its role to its members.
 	/// </summary>
 	[DataContract(Name = "Group")]
 	public class Group : IExtensibleDataObject
@@ -20,8 +20,6 @@ namespace QUASAREN.Platform.Objects
 		public int RoleUID { get; set; }
 		[DataMember(EmitDefaultValue = false)]
 		public string Description { get; set; }
-		[DataMember(EmitDefaultValue = false)]
-		public List<int> Users { get; set; }
 		public ExtensionDataObject ExtensionData { get; set; }
 	}
 

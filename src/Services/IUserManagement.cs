@@ -769,6 +769,17 @@ namespace QUASAREN.Platform.Services
         [WebInvoke(Method = "DELETE", UriTemplate = "Sites/{siteUID}")]
         void DeleteSite(string siteUID);
 
+        // Declared before GetSite: Mono matches UriTemplates in declaration order, and Sites/{siteUID} would take Sites/GetNextSiteID.
+        /// <summary>
+        /// Get the Next Site ID for an organization.
+        /// </summary>
+        /// <param name="organizationUID">UID of the organization</param>
+        /// <returns>An Site ID</returns>
+        [Description("Get the Next Site ID for an organization.")]
+        [OperationContract]
+        [WebGet(UriTemplate = "Sites/GetNextSiteID?organizationUID={organizationUID}")]
+        Int32 GetNextSiteID(string organizationUID);
+
         /// <summary>
         /// Retrieves a single Site, by id.
         /// </summary>
@@ -798,16 +809,6 @@ namespace QUASAREN.Platform.Services
         [OperationContract]
         [WebGet(UriTemplate = "Sites/{SiteUID}/CanDelete")]
         bool GetCanDeleteSite(string SiteUID);
-
-        /// <summary>
-        /// Get the Next Site ID for an organization.
-        /// </summary>
-        /// <param name="organizationUID">UID of the organization</param>
-        /// <returns>An Site ID</returns>
-        [Description("Get the Next Site ID for an organization.")]
-        [OperationContract]
-        [WebGet(UriTemplate = "Sites/GetNextSiteID?organizationUID={organizationUID}")]
-        Int32 GetNextSiteID(string organizationUID);
 
         #endregion
 

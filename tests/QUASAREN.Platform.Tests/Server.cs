@@ -41,6 +41,10 @@ namespace QUASAREN.Platform.Tests
             m_hosts = Program.Start(BaseAddress, connection.ConnectionString, FileFolder);
         }
 
+        /// <summary>
+        /// A client of one contract. Mono's client drops the '?' when the first query value is
+        /// null, so the tests send "" there.
+        /// </summary>
         public T Channel<T>(string name) where T : class
         {
             return new WebChannelFactory<T>(new WebHttpBinding(), new Uri(BaseAddress + name)).CreateChannel();
