@@ -23,6 +23,8 @@ namespace QUASAREN.Platform
         {
             typeof(TestSvc),
             typeof(UserManagementSvc),
+            typeof(AuthenticationSvc),
+            typeof(SessionSvc),
         };
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.IO;
 using System.Net;
 using System.Reflection;
@@ -8,6 +9,7 @@ using System.ServiceModel.Channels;
 using System.ServiceModel.Description;
 using System.ServiceModel.Dispatcher;
 using System.Xml;
+using QUASAREN.Platform.Services;
 
 namespace QUASAREN.Platform
 {
@@ -17,6 +19,15 @@ namespace QUASAREN.Platform
     /// </summary>
     public class QUASARENErrorHandler : IErrorHandler, IServiceBehavior, IEndpointBehavior
     {
+        /// <summary>
+        /// The operations that answer without a caller: the rest answer 401 without one.
+        /// </summary>
+        public static readonly string[] OpenOperations =
+        {
+            "IsAlive", "Status", "ValidateCredentials", "GetPasswordResetKey", "PostPasswordResetKey",
+            "GetPasswordRulesByKey", "GetPasswordRulesByLogin"
+        };
+
         public static FaultException<QUASARENExceptionDetail> Fault(ExceptionErrorCode code, string description)
         {
             return new FaultException<QUASARENExceptionDetail>(
@@ -95,7 +106,7 @@ namespace QUASAREN.Platform
         public void ApplyDispatchBehavior(ServiceEndpoint endpoint, EndpointDispatcher endpointDispatcher)
         {
             foreach (DispatchOperation operation in endpointDispatcher.DispatchRuntime.Operations)
-                operation.Formatter = new RequestFormatter(operation.Formatter);
+                operation.Formatter = new RequestFormatter(operation.Formatter, OpenOperations.Contains(operation.Name));
         }
 
         public void AddBindingParameters(ServiceEndpoint endpoint, BindingParameterCollection bindingParameters)
@@ -118,17 +129,30 @@ namespace QUASAREN.Platform
         private class RequestFormatter : IDispatchMessageFormatter
         {
             private readonly IDispatchMessageFormatter m_inner;
+            private readonly bool m_open;
 
-            public RequestFormatter(IDispatchMessageFormatter inner)
+            public RequestFormatter(IDispatchMessageFormatter inner, bool open)
             {
                 m_inner = inner;
+                m_open = open;
             }
 
+            /// <summary>
+            /// The caller check of every operation but the open ones, then the parameters.
+            /// </summary>
             public void DeserializeRequest(Message message, object[] parameters)
             {
                 try
                 {
+                    object request;
+                    message.Properties.TryGetValue(HttpRequestMessageProperty.Name, out request);
+                    if (!m_open)
+                        AuthenticationSvc.Identify(request == null ? null : ((HttpRequestMessageProperty)request).Headers["Authorization"]);
                     m_inner.DeserializeRequest(WithDeleteBody(message), parameters);
+                }
+                catch (FaultException e)
+                {
+                    throw new TargetInvocationException(e);
                 }
                 catch (Exception e)
                 {

@@ -116,10 +116,39 @@ CREATE TABLE users (
     EmailAddress text,
     NPI text,
     NHID text,
-    Disabled boolean NOT NULL DEFAULT false
+    Disabled boolean NOT NULL DEFAULT false,
+    PasswordChanged timestamp NOT NULL DEFAULT (now() AT TIME ZONE 'utc'),
+    MustChangePassword boolean NOT NULL DEFAULT true,
+    FailedPasswordCount int NOT NULL DEFAULT 0,
+    LockoutDate timestamp
 );
 
 CREATE UNIQUE INDEX users_login ON users (lower(Login));
+
+-- The system's own organization and its administrator, whose first password is Quasaren1!
+INSERT INTO organization (Name, Email, Id) VALUES ('QUASAREN', 'admin@localhost', 'QUASAREN');
+INSERT INTO users (OrganizationUID, Login, PasswordHash, PasswordSalt, FirstName, LastName, MustChangePassword)
+    VALUES (1, 'admin', 'n0Dy9wYF34dlnTbUDV7ZsZu+Z7qMf1jcjWmYVUHmN+Y=', 'cXVhc2FyZW4tYWRtaW4tMQ==', 'System', 'Administrator', false);
+
+-- A user's earlier passwords, for the organization's PasswordEnforceHistory.
+CREATE TABLE passwordhistory (
+    UID serial PRIMARY KEY,
+    UserUID int NOT NULL REFERENCES users ON DELETE CASCADE,
+    PasswordHash text NOT NULL,
+    PasswordSalt text NOT NULL,
+    Changed timestamp NOT NULL
+);
+
+CREATE TABLE session (
+    UID serial PRIMARY KEY,
+    SessionToken text NOT NULL UNIQUE,
+    UserUID int NOT NULL REFERENCES users ON DELETE CASCADE,
+    ProductGuid uuid,
+    Location text,
+    Created timestamp NOT NULL,
+    Expires timestamp NOT NULL,
+    Closed boolean NOT NULL DEFAULT false
+);
 
 CREATE TABLE groups (
     UID serial PRIMARY KEY,

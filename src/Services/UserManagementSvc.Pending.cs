@@ -344,21 +344,6 @@ namespace QUASAREN.Platform.Services
             throw new NotImplementedException();
         }
 
-        public void PutPasswordLockout(string userUID)
-        {
-            throw new NotImplementedException();
-        }
-
-        public void AdminChangePassword(string application, string computerName, string logon, string passwordNew)
-        {
-            throw new NotImplementedException();
-        }
-
-        public PasswordRules GetPasswordRulesByOrg(string organizationUID)
-        {
-            throw new NotImplementedException();
-        }
-
         public void ConfigureQUASARENWindowsServiceAccount()
         {
             throw new NotImplementedException();

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Security.Cryptography;
 using Dapper;
 using QUASAREN.Platform.Objects;
 
@@ -39,8 +38,8 @@ namespace QUASAREN.Platform.Services
         {
             var values = Database.Values(s);
             values.Remove("Password");
-            values["PasswordSalt"] = NewSalt();
-            values["PasswordHash"] = HashPassword(s.Password, (string)values["PasswordSalt"]);
+            values["PasswordSalt"] = AuthenticationSvc.NewSalt();
+            values["PasswordHash"] = AuthenticationSvc.HashPassword(s.Password, (string)values["PasswordSalt"]);
             return Database.Insert("users", values);
         }
 
@@ -100,18 +99,29 @@ namespace QUASAREN.Platform.Services
             return Database.Scalar<bool>("SELECT EXISTS (SELECT 1 FROM users WHERE lower(Login) = lower(@Login))", new { Login = login });
         }
 
-        internal static string NewSalt()
+        /// <summary>
+        /// Clears the user's lockout date and failed password count.
+        /// </summary>
+        public void PutPasswordLockout(string userUID)
         {
-            var salt = new byte[16];
-            using (var random = RandomNumberGenerator.Create())
-                random.GetBytes(salt);
-            return Convert.ToBase64String(salt);
+            Database.Execute("UPDATE users SET LockoutDate = NULL, FailedPasswordCount = 0 WHERE UID = @UID",
+                new { UID = Database.UID(userUID, "userUID") }, "User " + userUID);
         }
 
-        internal static string HashPassword(string password, string salt)
+        /// <summary>
+        /// Sets the password of the user with that logon without the current one, under the
+        /// AdminChange workflow; passwordNew comes from the body.
+        /// </summary>
+        public void AdminChangePassword(string application, string computerName, string logon, string passwordNew)
         {
-            using (var hash = new Rfc2898DeriveBytes(password, Convert.FromBase64String(salt), 10000))
-                return Convert.ToBase64String(hash.GetBytes(32));
+            var user = Database.Single<User>("SELECT * FROM users WHERE lower(Login) = lower(@Login)", new { Login = logon }, "User " + logon);
+            AuthenticationSvc.SetPassword(user.UID, passwordNew, PasswordChangeWorkflow.AdminChange);
+        }
+
+        public PasswordRules GetPasswordRulesByOrg(string organizationUID)
+        {
+            return Database.Single<PasswordRules>("SELECT *, UID AS OrganizationUID FROM organization WHERE UID = @UID",
+                new { UID = Database.UID(organizationUID, "organizationUID") }, "Organization " + organizationUID);
         }
 
         #endregion

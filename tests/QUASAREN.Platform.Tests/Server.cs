@@ -1,8 +1,12 @@
 using System;
+using System.Collections.ObjectModel;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.ServiceModel;
+using System.ServiceModel.Channels;
+using System.ServiceModel.Description;
+using System.ServiceModel.Dispatcher;
 using System.ServiceModel.Web;
 using System.Text;
 using Npgsql;
@@ -18,6 +22,12 @@ namespace QUASAREN.Platform.Tests
     {
         public readonly string BaseAddress;
         public readonly string FileFolder;
+        public readonly string ConnectionString;
+
+        /// <summary>
+        /// The seeded administrator, whose first password README names.
+        /// </summary>
+        public static readonly string Admin = Basic("admin", "Quasaren1!");
         private readonly System.Collections.Generic.List<ServiceHost> m_hosts;
 
         public Server()
@@ -38,25 +48,76 @@ namespace QUASAREN.Platform.Tests
             listener.Stop();
             BaseAddress = "http://localhost:" + port + "/QUASAREN/";
             FileFolder = Path.Combine(Path.GetTempPath(), "quasaren-test-" + port);
-            m_hosts = Program.Start(BaseAddress, connection.ConnectionString, FileFolder);
+            ConnectionString = connection.ConnectionString;
+            m_hosts = Program.Start(BaseAddress, ConnectionString, FileFolder);
+        }
+
+        public static string Basic(string login, string password)
+        {
+            return "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(login + ":" + password));
+        }
+
+        /// <summary>
+        /// Runs SQL on the test database: only to move the clock of a row (a session's expiry, a
+        /// lockout date) that no call moves.
+        /// </summary>
+        public void Sql(string sql)
+        {
+            using (var db = new NpgsqlConnection(ConnectionString))
+            {
+                db.Open();
+                new NpgsqlCommand(sql, db).ExecuteNonQuery();
+            }
         }
 
         /// <summary>
         /// A client of one contract. Mono's client drops the '?' when the first query value is
         /// null, so the tests send "" there.
         /// </summary>
-        public T Channel<T>(string name) where T : class
+        public T Channel<T>(string name, string authorization = null) where T : class
         {
-            return new WebChannelFactory<T>(new WebHttpBinding(), new Uri(BaseAddress + name)).CreateChannel();
+            var factory = new WebChannelFactory<T>(new WebHttpBinding(), new Uri(BaseAddress + name));
+            factory.Endpoint.Behaviors.Add(new Authorization(authorization ?? Admin));
+            return factory.CreateChannel();
+        }
+
+        /// <summary>
+        /// Sends the Authorization header with each call of a channel.
+        /// </summary>
+        private class Authorization : IEndpointBehavior, IClientMessageInspector
+        {
+            private readonly string m_value;
+
+            public Authorization(string value)
+            {
+                m_value = value;
+            }
+
+            public object BeforeSendRequest(ref Message request, IClientChannel channel)
+            {
+                object property;
+                if (!request.Properties.TryGetValue(HttpRequestMessageProperty.Name, out property))
+                    request.Properties[HttpRequestMessageProperty.Name] = property = new HttpRequestMessageProperty();
+                ((HttpRequestMessageProperty)property).Headers["Authorization"] = m_value;
+                return null;
+            }
+
+            public void AfterReceiveReply(ref Message reply, object correlationState) { }
+            public void ApplyClientBehavior(ServiceEndpoint endpoint, ClientRuntime clientRuntime) { clientRuntime.MessageInspectors.Add(this); }
+            public void AddBindingParameters(ServiceEndpoint endpoint, BindingParameterCollection bindingParameters) { }
+            public void ApplyDispatchBehavior(ServiceEndpoint endpoint, EndpointDispatcher endpointDispatcher) { }
+            public void Validate(ServiceEndpoint endpoint) { }
         }
 
         /// <summary>
         /// A raw request, where the status code is the point; answers the status and the body.
         /// </summary>
-        public Tuple<int, string> Send(string method, string path, string body = null)
+        public Tuple<int, string> Send(string method, string path, string body = null, string authorization = "admin")
         {
             var request = (HttpWebRequest)WebRequest.Create(BaseAddress + path);
             request.Method = method;
+            if (authorization != null)
+                request.Headers["Authorization"] = authorization == "admin" ? Admin : authorization;
             if (body != null)
             {
                 request.ContentType = "application/xml";

@@ -1,0 +1,259 @@
+using System;
+using System.Linq;
+using System.Security.Cryptography;
+using System.ServiceModel;
+using System.ServiceModel.Web;
+using System.Text;
+using Dapper;
+using QUASAREN.Platform.Objects;
+
+namespace QUASAREN.Platform.Services
+{
+    /// <summary>
+    /// Sign-in and passwords: IAuthentication's two operations are IAuthenticationV2's. The host
+    /// asks Identify for the caller of every other operation.
+    /// </summary>
+    public class AuthenticationSvc : IAuthentication, IAuthenticationV2
+    {
+        public const int SessionMinutes = 60;
+        public const int PasswordMaxLength = 128;
+        private const string CallerProperty = "QUASARENCaller";
+
+        /// <summary>
+        /// A user's row with what sign-in and the password rules need.
+        /// </summary>
+        internal class Account : PasswordRules
+        {
+            public int UserUID { get; set; }
+            public string Login { get; set; }
+            public string PasswordHash { get; set; }
+            public string PasswordSalt { get; set; }
+            public DateTime PasswordChanged { get; set; }
+            public bool MustChangePassword { get; set; }
+            public int FailedPasswordCount { get; set; }
+            public DateTime? LockoutDate { get; set; }
+            public string OrganizationName { get; set; }
+        }
+
+        private const string AccountQuery =
+            "SELECT o.*, o.UID AS OrganizationUID, o.Name AS OrganizationName, u.UID AS UserUID, u.Login, u.PasswordHash, u.PasswordSalt, " +
+            "u.PasswordChanged, u.MustChangePassword, u.FailedPasswordCount, u.LockoutDate FROM users u " +
+            "JOIN organization o ON o.UID = u.OrganizationUID WHERE NOT u.Disabled AND NOT o.Disabled AND ";
+
+        #region Caller
+
+        /// <summary>
+        /// The caller of the running operation, as the host identified it.
+        /// </summary>
+        public static SessionInfo Caller
+        {
+            get
+            {
+                object caller;
+                OperationContext.Current.IncomingMessageProperties.TryGetValue(CallerProperty, out caller);
+                return (SessionInfo)caller;
+            }
+        }
+
+        /// <summary>
+        /// The caller that the Authorization header names: Basic login and password, or Bearer
+        /// and a session token. Anything else answers 401.
+        /// </summary>
+        public static void Identify(string authorization)
+        {
+            SessionInfo caller = null;
+            if (authorization != null && authorization.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase))
+                caller = Database.Query<SessionInfo>(SessionSvc.SessionQuery + " WHERE s.SessionToken = @Token AND NOT s.Closed AND s.Expires > @Now",
+                    new { Token = authorization.Substring(7).Trim(), Now = DateTime.UtcNow }).FirstOrDefault();
+            else
+            {
+                var account = SignIn(authorization);
+                caller = new SessionInfo { UserUID = account.UserUID, Login = account.Login, OrganizationUID = account.OrganizationUID, OrganizationName = account.OrganizationName };
+            }
+            if (caller == null)
+                throw NotAuthenticated("The session token is unknown, closed or expired.");
+            OperationContext.Current.IncomingMessageProperties[CallerProperty] = caller;
+        }
+
+        private static FaultException<QUASARENExceptionDetail> NotAuthenticated(string why)
+        {
+            return QUASARENErrorHandler.Fault(ExceptionErrorCode.NotAuthenticated, why);
+        }
+
+        /// <summary>
+        /// Checks the Basic login and password. A wrong password counts toward the organization's
+        /// lockout; a locked user is refused until PasswordLockoutDurationMinutes have passed.
+        /// </summary>
+        private static Account SignIn(string authorization)
+        {
+            if (authorization == null || !authorization.StartsWith("Basic ", StringComparison.OrdinalIgnoreCase))
+                throw NotAuthenticated("The Authorization header names no caller.");
+            string[] credentials;
+            try
+            {
+                credentials = Encoding.UTF8.GetString(Convert.FromBase64String(authorization.Substring(6).Trim())).Split(new[] { ':' }, 2);
+            }
+            catch (FormatException)
+            {
+                throw NotAuthenticated("The Basic credentials are not Base64.");
+            }
+            var account = FindAccount("lower(u.Login) = lower(@Login)", new { Login = credentials[0] });
+            if (account == null || credentials.Length < 2)
+                throw NotAuthenticated("The login or password is wrong.");
+            var now = DateTime.UtcNow;
+            if (account.LockoutDate.HasValue && account.LockoutDate.Value.AddMinutes(account.PasswordLockoutDurationMinutes) > now)
+                throw NotAuthenticated("The user is locked out.");
+            if (HashPassword(credentials[1], account.PasswordSalt) != account.PasswordHash)
+            {
+                bool locks = account.PasswordLockoutAfterHowManyAttempts > 0 && account.FailedPasswordCount + 1 >= account.PasswordLockoutAfterHowManyAttempts;
+                Database.Execute("UPDATE users SET FailedPasswordCount = FailedPasswordCount + 1, LockoutDate = @Lockout WHERE UID = @UserUID",
+                    new { account.UserUID, Lockout = locks ? now : (DateTime?)null });
+                throw NotAuthenticated("The login or password is wrong.");
+            }
+            if (account.FailedPasswordCount != 0 || account.LockoutDate.HasValue)
+                Database.Execute("UPDATE users SET FailedPasswordCount = 0, LockoutDate = NULL WHERE UID = @UserUID", account);
+            return account;
+        }
+
+        internal static Account FindAccount(string condition, object param)
+        {
+            return Database.Query<Account>(AccountQuery + condition, param).FirstOrDefault();
+        }
+
+        #endregion
+
+        public SessionInfo ValidateCredentials(string location, string productGuid, string reliableReads)
+        {
+            // reliableReads asks for the reliable backend of a replicated database; this one is not
+            // replicated, so it changes nothing.
+            return StartSession(SignIn(WebOperationContext.Current.IncomingRequest.Headers["Authorization"]), location, productGuid);
+        }
+
+        /// <summary>
+        /// A new session for the account; the product is productGuid, else the QUASARENProduct
+        /// header.
+        /// </summary>
+        internal static SessionInfo StartSession(Account account, string location, string productGuid)
+        {
+            productGuid = productGuid ?? WebOperationContext.Current.IncomingRequest.Headers[QUASARENHttpHeaderKeys.ProductIdentification];
+            var now = DateTime.UtcNow;
+            string token = Convert.ToBase64String(Guid.NewGuid().ToByteArray().Concat(Guid.NewGuid().ToByteArray()).ToArray()).TrimEnd('=').Replace('+', '-').Replace('/', '_');
+            Database.Execute("INSERT INTO session (SessionToken, UserUID, ProductGuid, Location, Created, Expires) VALUES (@Token, @UserUID, @Product, @Location, @Now, @Expires)",
+                new { Token = token, account.UserUID, Product = string.IsNullOrEmpty(productGuid) ? (Guid?)null : Database.Guid(productGuid, "productGuid"), Location = location, Now = now, Expires = now.AddMinutes(SessionMinutes) });
+            var session = Database.Query<SessionInfo>(SessionSvc.SessionQuery + " WHERE s.SessionToken = @Token", new { Token = token }).Single();
+            int expireDays = account.PasswordExpireDays > 0 ? account.PasswordExpireDays : account.PasswordMaxAgeDays;
+            if (account.ChangePasswordOnFirstLogin && account.MustChangePassword)
+                session.PasswordChangeStatus = PasswordChangeStatusEnum.PasswordExpiredNoOldRequired;
+            else if (expireDays > 0 && account.PasswordChanged.AddDays(expireDays) < now)
+                session.PasswordChangeStatus = PasswordChangeStatusEnum.PasswordExipred;
+            return session;
+        }
+
+        public bool ChangePassword(string newPwd)
+        {
+            SetPassword(Caller.UserUID, newPwd, PasswordChangeWorkflow.NormalChange);
+            return true;
+        }
+
+        public PasswordRules GetPasswordRulesByLogin(string quasarenLogin)
+        {
+            var account = FindAccount("lower(u.Login) = lower(@Login)", new { Login = quasarenLogin });
+            if (account == null)
+                throw QUASARENErrorHandler.Fault(ExceptionErrorCode.NotFound, "User " + quasarenLogin + " was not found.");
+            return new UserManagementSvc().GetPasswordRulesByOrg(account.OrganizationUID.ToString());
+        }
+
+        #region Passwords
+
+        /// <summary>
+        /// Sets the password when it meets the organization's rules under the workflow, else
+        /// answers 400 naming the failed PasswordValidationEnum rule. Only the user's own change
+        /// clears MustChangePassword; an administrator's sets it.
+        /// </summary>
+        internal static void SetPassword(int userUID, string newPwd, PasswordChangeWorkflow workflow)
+        {
+            var account = FindAccount("u.UID = @UID", new { UID = userUID });
+            if (account == null)
+                throw QUASARENErrorHandler.Fault(ExceptionErrorCode.NotFound, "User " + userUID + " was not found.");
+            var result = Validate(account, newPwd ?? "", workflow);
+            if (result != PasswordValidationEnum.Success)
+            {
+                var fault = QUASARENErrorHandler.Fault(ExceptionErrorCode.InvalidParameter, result.ToString());
+                fault.Detail.ExtendedErrorCode = (int)result;
+                throw fault;
+            }
+            string salt = NewSalt();
+            using (var db = Database.Open())
+            using (var transaction = db.BeginTransaction())
+            {
+                db.Execute("INSERT INTO passwordhistory (UserUID, PasswordHash, PasswordSalt, Changed) VALUES (@UserUID, @PasswordHash, @PasswordSalt, @PasswordChanged)", account, transaction);
+                db.Execute("UPDATE users SET PasswordHash = @Hash, PasswordSalt = @Salt, PasswordChanged = @Now, MustChangePassword = @Must, " +
+                    "FailedPasswordCount = 0, LockoutDate = NULL WHERE UID = @UID",
+                    new { Hash = HashPassword(newPwd, salt), Salt = salt, Now = DateTime.UtcNow, Must = workflow == PasswordChangeWorkflow.AdminChange, UID = account.UserUID }, transaction);
+                transaction.Commit();
+            }
+        }
+
+        /// <summary>
+        /// The organization's rules; the minimum age binds only the user's own change of a password
+        /// that it chose.
+        /// </summary>
+        private static PasswordValidationEnum Validate(Account account, string password, PasswordChangeWorkflow workflow)
+        {
+            if (password.Length > PasswordMaxLength)
+                return PasswordValidationEnum.PasswordExceedsMaxLength;
+            if (password.Length < Math.Max(account.PasswordMinLength, account.PasswordMinimumLength))
+                return PasswordValidationEnum.PasswordFailMinLength;
+            if (password.Any(c => char.IsControl(c) || char.IsWhiteSpace(c)))
+                return PasswordValidationEnum.PasswordContainsIllegalChar;
+            bool upper = password.Any(char.IsUpper), lower = password.Any(char.IsLower), digit = password.Any(char.IsDigit),
+                special = password.Any(c => !char.IsLetterOrDigit(c));
+            if ((account.PasswordHasBothUpperLower && !(upper && lower)) || (account.PasswordHasOneNumericalChar && !digit)
+                || (account.PasswordHasOneSpecialChar && !special)
+                || (account.PasswordMustMeetComplexityRequirements && new[] { upper, lower, digit, special }.Count(b => b) < 3))
+                return PasswordValidationEnum.PasswordFailsComplexity;
+            if (workflow == PasswordChangeWorkflow.NormalChange && !account.MustChangePassword && account.PasswordMinAgeDays > 0
+                && account.PasswordChanged.AddDays(account.PasswordMinAgeDays) > DateTime.UtcNow)
+                return PasswordValidationEnum.PasswordFailedMinAge;
+            if (account.PasswordEnforceHistory > 0)
+            {
+                var earlier = Database.Query<Account>("SELECT PasswordHash, PasswordSalt FROM passwordhistory WHERE UserUID = @UID ORDER BY Changed DESC LIMIT @Count",
+                    new { UID = account.UserUID, Count = account.PasswordEnforceHistory - 1 });
+                if (earlier.Concat(new[] { account }).Any(a => HashPassword(password, a.PasswordSalt) == a.PasswordHash))
+                    return PasswordValidationEnum.PasswordFailsHistory;
+            }
+            return PasswordValidationEnum.Success;
+        }
+
+        internal static string NewSalt()
+        {
+            var salt = new byte[16];
+            using (var random = RandomNumberGenerator.Create())
+                random.GetBytes(salt);
+            return Convert.ToBase64String(salt);
+        }
+
+        internal static string HashPassword(string password, string salt)
+        {
+            using (var hash = new Rfc2898DeriveBytes(password, Convert.FromBase64String(salt), 10000))
+                return Convert.ToBase64String(hash.GetBytes(32));
+        }
+
+        #endregion
+
+        public void GetPasswordResetKey(string quasarenLogin)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void PostPasswordResetKey(string key, string newPwd)
+        {
+            throw new NotImplementedException();
+        }
+
+        public PasswordRules GetPasswordRulesByKey(string key)
+        {
+            throw new NotImplementedException();
+        }
+    }
+}
