@@ -25,6 +25,9 @@ namespace QUASAREN.Platform
             typeof(UserManagementSvc),
             typeof(AuthenticationSvc),
             typeof(SessionSvc),
+            typeof(SettingSvc),
+            typeof(ConfigurationSvc),
+            typeof(MessagingSvc),
         };
 
         /// <summary>
@@ -33,6 +36,11 @@ namespace QUASAREN.Platform
         public static string FileFolder { get; private set; }
 
         public static DateTime StartTime { get; private set; }
+
+        /// <summary>
+        /// The hosts that Start opened.
+        /// </summary>
+        public static List<ServiceHost> Hosts { get; private set; }
 
         public static void Main(string[] args)
         {
@@ -58,7 +66,7 @@ namespace QUASAREN.Platform
             Database.CreateSchemaIfMissing();
             if (!baseAddress.EndsWith("/"))
                 baseAddress += "/";
-            var hosts = new List<ServiceHost>();
+            var hosts = Hosts = new List<ServiceHost>();
             foreach (var serviceClass in ServiceClasses)
             {
                 // No base address: each host would serve its help page there, and Mono lets one
@@ -68,7 +76,7 @@ namespace QUASAREN.Platform
                 foreach (var contract in serviceClass.GetInterfaces()
                     .Where(i => i.IsDefined(typeof(ServiceContractAttribute), false)))
                 {
-                    var endpoint = host.AddServiceEndpoint(contract, new WebHttpBinding(), baseAddress + contract.Name.Substring(1));
+                    var endpoint = host.AddServiceEndpoint(contract, new QUASARENWebHttpBinding(), baseAddress + contract.Name.Substring(1));
                     endpoint.Behaviors.Add(new WebHttpBehavior());
                     endpoint.Behaviors.Add(errorHandler);
                 }

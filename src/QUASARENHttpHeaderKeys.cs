@@ -13,5 +13,6 @@ namespace QUASAREN.Platform
 		public const string CallStart = "QUASARENCallStart";
 		public const string CallEnd = "QUASARENCallEnd";
 		public const string SessionExpiration = "QUASARENSessionExpiration";
+		public const string SMTPMessageState = "QUASARENSMTPMessageState";
 	}
 }

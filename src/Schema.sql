@@ -167,12 +167,52 @@ CREATE TABLE groupenrollment (
 );
 
 -- Settings at each enumSettingLevel level; ObjectId names the organization, site, group, user or
--- product (null at System level). A user's profile is its User-level settings.
+-- product (0 at System level). A user's profile is its User-level settings.
 CREATE TABLE setting (
     UID serial PRIMARY KEY,
     Level text NOT NULL,
-    ObjectId int,
+    ObjectId int NOT NULL,
     Name text NOT NULL,
     Value text,
     UNIQUE (Level, ObjectId, Name)
+);
+
+-- PlatformSettings are System-level settings; the password reset mail is one too: its link is
+-- the anchor whose id is nmsresetpwdlink, and its href gets NMCBaseURL and the key.
+INSERT INTO setting (Level, ObjectId, Name, Value) VALUES
+    ('System', 0, 'SMTPHost', 'localhost'),
+    ('System', 0, 'SMTPPort', '25'),
+    ('System', 0, 'SMTPDefaultFromAccount', 'quasaren@localhost'),
+    ('System', 0, 'NMCBaseURL', 'http://localhost/NMC/'),
+    ('System', 0, 'PasswordResetEmail', '<html><body><p>To choose a new QUASAREN password, follow <a id="nmsresetpwdlink" href="">this link</a>.</p></body></html>');
+
+CREATE TABLE message (
+    UID serial PRIMARY KEY,
+    SenderUserUID int NOT NULL REFERENCES users ON DELETE CASCADE,
+    RecipientUserUID int NOT NULL REFERENCES users ON DELETE CASCADE,
+    SubjectText text,
+    MessageText text NOT NULL,
+    DateSent timestamp NOT NULL,
+    DateAcknowledged timestamp
+);
+
+-- Mail as it is stored and sent; State is an SMTPMessageState.
+CREATE TABLE email (
+    UID serial PRIMARY KEY,
+    RecipientEmails text NOT NULL,
+    SubjectText text,
+    MessageText text,
+    State int NOT NULL,
+    Created timestamp NOT NULL,
+    DateSent timestamp
+);
+
+CREATE TABLE passwordresetkey (
+    UID serial PRIMARY KEY,
+    ResetKey text NOT NULL UNIQUE,
+    UserUID int NOT NULL REFERENCES users ON DELETE CASCADE,
+    EmailUID int NOT NULL REFERENCES email,
+    EmailAddress text NOT NULL,
+    Expires timestamp NOT NULL,
+    Used boolean NOT NULL DEFAULT false
 );

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Net;
 using System.Security.Cryptography;
 using System.ServiceModel;
 using System.ServiceModel.Web;
@@ -137,7 +138,7 @@ namespace QUASAREN.Platform.Services
         {
             productGuid = productGuid ?? WebOperationContext.Current.IncomingRequest.Headers[QUASARENHttpHeaderKeys.ProductIdentification];
             var now = DateTime.UtcNow;
-            string token = Convert.ToBase64String(Guid.NewGuid().ToByteArray().Concat(Guid.NewGuid().ToByteArray()).ToArray()).TrimEnd('=').Replace('+', '-').Replace('/', '_');
+            string token = NewToken();
             Database.Execute("INSERT INTO session (SessionToken, UserUID, ProductGuid, Location, Created, Expires) VALUES (@Token, @UserUID, @Product, @Location, @Now, @Expires)",
                 new { Token = token, account.UserUID, Product = string.IsNullOrEmpty(productGuid) ? (Guid?)null : Database.Guid(productGuid, "productGuid"), Location = location, Now = now, Expires = now.AddMinutes(SessionMinutes) });
             var session = Database.Query<SessionInfo>(SessionSvc.SessionQuery + " WHERE s.SessionToken = @Token", new { Token = token }).Single();
@@ -241,19 +242,111 @@ namespace QUASAREN.Platform.Services
 
         #endregion
 
+        #region Password reset by mail
+
         public void GetPasswordResetKey(string quasarenLogin)
         {
-            throw new NotImplementedException();
+            var account = FindAccount("lower(u.Login) = lower(@Login)", new { Login = quasarenLogin });
+            if (account == null)
+                throw QUASARENErrorHandler.Fault(ExceptionErrorCode.NotFound, "User " + quasarenLogin + " was not found.");
+            SendResetKey(account);
+        }
+
+        /// <summary>
+        /// Mails the user a link with a new reset key. While the key is valid a later call sends
+        /// it again only when the user's email has changed; each call answers the mail's
+        /// SMTPMessageState in the QUASARENSMTPMessageState header.
+        /// </summary>
+        internal static void SendResetKey(Account account)
+        {
+            string email = Database.Scalar<string>("SELECT EmailAddress FROM users WHERE UID = @UserUID", account);
+            if (string.IsNullOrEmpty(email))
+                throw QUASARENErrorHandler.Fault(ExceptionErrorCode.InvalidParameter, "User " + account.Login + " has no email address.");
+            var key = Database.Query<KeyRow>("SELECT * FROM passwordresetkey WHERE UserUID = @UserUID AND NOT Used AND Expires > @Now",
+                new { account.UserUID, Now = DateTime.UtcNow }).FirstOrDefault();
+            if (key == null || key.EmailAddress != email)
+            {
+                var smtp = SettingSvc.ReadPlatformSettings();
+                string resetKey = key == null ? NewToken() : key.ResetKey;
+                var failure = PasswordResetFailureEnum.Success;
+                string body = ResetMail(SettingSvc.SystemValue("PasswordResetEmail") ?? "", smtp.NMCBaseURL + "?resetKey=" + resetKey, ref failure);
+                if (failure != PasswordResetFailureEnum.Success)
+                {
+                    var fault = QUASARENErrorHandler.Fault(ExceptionErrorCode.Unknown, failure.ToString());
+                    fault.Detail.ExtendedErrorCode = (int)failure;
+                    throw fault;
+                }
+                int mail = MessagingSvc.Mail(new[] { email }, "QUASAREN password reset", body, true, smtp);
+                int hours = account.PasswordResetLinkExpiresAfterHours > 0 ? account.PasswordResetLinkExpiresAfterHours : 24;
+                Database.Execute(key == null
+                    ? "INSERT INTO passwordresetkey (ResetKey, UserUID, EmailUID, EmailAddress, Expires) VALUES (@Key, @UserUID, @Mail, @Email, @Expires)"
+                    : "UPDATE passwordresetkey SET EmailUID = @Mail, EmailAddress = @Email WHERE ResetKey = @Key",
+                    new { Key = resetKey, account.UserUID, Mail = mail, Email = email, Expires = DateTime.UtcNow.AddHours(hours) });
+                key = new KeyRow { EmailUID = mail };
+            }
+            WebOperationContext.Current.OutgoingResponse.Headers[QUASARENHttpHeaderKeys.SMTPMessageState] =
+                ((Constants.SMTPMessageState)Database.Scalar<int>("SELECT State FROM email WHERE UID = @EmailUID", key)).ToString();
+        }
+
+        private class KeyRow
+        {
+            public string ResetKey { get; set; }
+            public int UserUID { get; set; }
+            public int EmailUID { get; set; }
+            public string EmailAddress { get; set; }
+        }
+
+        /// <summary>
+        /// The reset mail: the template with the link in the href of its nmsresetpwdlink anchor.
+        /// </summary>
+        private static string ResetMail(string template, string link, ref PasswordResetFailureEnum failure)
+        {
+            int anchor = template.IndexOf("id=\"nmsresetpwdlink\"", StringComparison.OrdinalIgnoreCase);
+            if (anchor < 0)
+            {
+                failure = PasswordResetFailureEnum.Missingnmsresetpwdlink;
+                return null;
+            }
+            int tagStart = template.LastIndexOf('<', anchor), tagEnd = template.IndexOf('>', anchor);
+            int href = template.IndexOf("href=\"", tagStart, StringComparison.OrdinalIgnoreCase);
+            if (href < 0 || href > tagEnd)
+            {
+                failure = PasswordResetFailureEnum.Missinghref;
+                return null;
+            }
+            href += 6;
+            return template.Substring(0, href) + WebUtility.HtmlEncode(link) + template.Substring(template.IndexOf('"', href));
+        }
+
+        private static string NewToken()
+        {
+            return Convert.ToBase64String(Guid.NewGuid().ToByteArray().Concat(Guid.NewGuid().ToByteArray()).ToArray()).TrimEnd('=').Replace('+', '-').Replace('/', '_');
+        }
+
+        /// <summary>
+        /// The valid (unused, unexpired) key's user, else 400.
+        /// </summary>
+        private static KeyRow ValidKey(string key)
+        {
+            var found = Database.Query<KeyRow>("SELECT * FROM passwordresetkey WHERE ResetKey = @Key AND NOT Used AND Expires > @Now",
+                new { Key = key, Now = DateTime.UtcNow }).FirstOrDefault();
+            if (found == null)
+                throw QUASARENErrorHandler.Fault(ExceptionErrorCode.InvalidParameter, "The reset key is unknown, used or expired.");
+            return found;
         }
 
         public void PostPasswordResetKey(string key, string newPwd)
         {
-            throw new NotImplementedException();
+            SetPassword(ValidKey(key).UserUID, newPwd, PasswordChangeWorkflow.ForgotPassword);
+            Database.Execute("UPDATE passwordresetkey SET Used = true WHERE ResetKey = @Key", new { Key = key });
         }
 
         public PasswordRules GetPasswordRulesByKey(string key)
         {
-            throw new NotImplementedException();
+            return Database.Single<PasswordRules>("SELECT o.*, o.UID AS OrganizationUID FROM organization o JOIN users u ON u.OrganizationUID = o.UID WHERE u.UID = @UserUID",
+                ValidKey(key), "Organization");
         }
+
+        #endregion
     }
 }

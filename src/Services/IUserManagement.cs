@@ -1112,10 +1112,10 @@ namespace QUASAREN.Platform.Services
 
         
         /// <summary>
-        /// [NOT IMPLEMENTED] Generates the email message for a specified user, which will allow that user to reset their password. 
+        /// Generates the email message for a specified user, which will allow that user to reset their password. 
         /// </summary>
         /// <param name="userUID">UID of the user</param>
-        [Description("[NOT IMPLEMENTED] Generates the email message for a specified user, which will allow that user to reset their password. ")]
+        [Description("Generates the email message for a specified user, which will allow that user to reset their password. ")]
         [OperationContract]
         [WebGet(UriTemplate = "Users/{userUID}/PasswordResetKey")]
         void GetAdminPasswordResetKey(string userUID);

@@ -339,11 +339,6 @@ namespace QUASAREN.Platform.Services
             throw new NotImplementedException();
         }
 
-        public void GetAdminPasswordResetKey(string userUID)
-        {
-            throw new NotImplementedException();
-        }
-
         public void ConfigureQUASARENWindowsServiceAccount()
         {
             throw new NotImplementedException();

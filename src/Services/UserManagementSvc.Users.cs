@@ -118,6 +118,17 @@ namespace QUASAREN.Platform.Services
             AuthenticationSvc.SetPassword(user.UID, passwordNew, PasswordChangeWorkflow.AdminChange);
         }
 
+        /// <summary>
+        /// The password reset mail of GetPasswordResetKey, for a user given by UID.
+        /// </summary>
+        public void GetAdminPasswordResetKey(string userUID)
+        {
+            var account = AuthenticationSvc.FindAccount("u.UID = @UID", new { UID = Database.UID(userUID, "userUID") });
+            if (account == null)
+                throw QUASARENErrorHandler.Fault(ExceptionErrorCode.NotFound, "User " + userUID + " was not found.");
+            AuthenticationSvc.SendResetKey(account);
+        }
+
         public PasswordRules GetPasswordRulesByOrg(string organizationUID)
         {
             return Database.Single<PasswordRules>("SELECT *, UID AS OrganizationUID FROM organization WHERE UID = @UID",

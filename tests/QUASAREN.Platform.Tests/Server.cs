@@ -1,6 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.ServiceModel;
@@ -28,7 +29,9 @@ namespace QUASAREN.Platform.Tests
         /// The seeded administrator, whose first password README names.
         /// </summary>
         public static readonly string Admin = Basic("admin", "Quasaren1!");
+        public readonly string MailFolder;
         private readonly System.Collections.Generic.List<ServiceHost> m_hosts;
+        private readonly System.Diagnostics.Process m_smtpSink;
 
         public Server()
         {
@@ -42,14 +45,41 @@ namespace QUASAREN.Platform.Tests
                 new NpgsqlCommand("DROP DATABASE IF EXISTS " + database + " WITH (FORCE)", db).ExecuteNonQuery();
                 new NpgsqlCommand("CREATE DATABASE " + database, db).ExecuteNonQuery();
             }
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
+            int port = FreePort(), smtpPort = FreePort();
+            MailFolder = Path.Combine(Path.GetTempPath(), "quasaren-mail-" + smtpPort);
+            Directory.CreateDirectory(MailFolder);
+            m_smtpSink = System.Diagnostics.Process.Start("smtp-sink", "-u root -d " + MailFolder + "/%M. 127.0.0.1:" + smtpPort + " 10");
             BaseAddress = "http://localhost:" + port + "/QUASAREN/";
             FileFolder = Path.Combine(Path.GetTempPath(), "quasaren-test-" + port);
             ConnectionString = connection.ConnectionString;
             m_hosts = Program.Start(BaseAddress, ConnectionString, FileFolder);
+            var settings = Channel<QUASAREN.Platform.Services.ISetting>("Setting");
+            settings.SaveSetting("SMTPHost", "127.0.0.1", "System", "");
+            settings.SaveSetting("SMTPPort", smtpPort.ToString(), "System", "");
+        }
+
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        /// <summary>
+        /// The mails that smtp-sink saved for the recipient, oldest first, once there are count.
+        /// </summary>
+        public System.Collections.Generic.List<string> Mails(string recipient, int count = 1)
+        {
+            for (int wait = 0; ; wait++)
+            {
+                var mails = Directory.GetFiles(MailFolder).OrderBy(File.GetLastWriteTimeUtc).Select(File.ReadAllText)
+                    .Where(m => m.Contains("To: " + recipient)).ToList();
+                if (mails.Count >= count || wait == 50)
+                    return mails;
+                System.Threading.Thread.Sleep(100);
+            }
         }
 
         public static string Basic(string login, string password)
@@ -118,7 +148,9 @@ namespace QUASAREN.Platform.Tests
             request.Method = method;
             if (authorization != null)
                 request.Headers["Authorization"] = authorization == "admin" ? Admin : authorization;
-            if (body != null)
+            if (body == "")
+                request.ContentLength = 0;
+            else if (body != null)
             {
                 request.ContentType = "application/xml";
                 var bytes = Encoding.UTF8.GetBytes(body);
@@ -143,6 +175,7 @@ namespace QUASAREN.Platform.Tests
         {
             foreach (var host in m_hosts)
                 host.Close();
+            m_smtpSink.Kill();
         }
     }
 
