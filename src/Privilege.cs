@@ -53,6 +53,16 @@ namespace QUASAREN.Platform
             set;
         }
 
+        /// <summary>
+        /// DeletePrivileges deletes only the privilege with this UID when it is sent.
+        /// </summary>
+        [DataMember(EmitDefaultValue = false, IsRequired = false)]
+        public int UID
+        {
+            get;
+            set;
+        }
+
         public ExtensionDataObject ExtensionData
         {
             get;

@@ -216,3 +216,65 @@ CREATE TABLE passwordresetkey (
     Expires timestamp NOT NULL,
     Used boolean NOT NULL DEFAULT false
 );
+
+CREATE TABLE grantdefinition (
+    UID serial PRIMARY KEY,
+    Guid uuid NOT NULL UNIQUE,
+    Name text NOT NULL,
+    Description text
+);
+
+INSERT INTO grantdefinition (Guid, Name, Description) VALUES
+    ('8a7c1e90-3b54-4d0e-9f1a-6c2b5d8e4f01', 'Modify', 'May modify the object'),
+    ('8a7c1e90-3b54-4d0e-9f1a-6c2b5d8e4f02', 'Delete', 'May delete the object'),
+    ('8a7c1e90-3b54-4d0e-9f1a-6c2b5d8e4f03', 'CreateUser', 'May create and enroll users in the group');
+
+-- ObjectType: 0 Global (ObjectUID 0), 1 Organization, 2 Site, 3 Group.
+CREATE TABLE grants (
+    UID serial PRIMARY KEY,
+    GrantGuid uuid NOT NULL REFERENCES grantdefinition (Guid),
+    ObjectType smallint NOT NULL,
+    ObjectUID int NOT NULL,
+    UserUID int REFERENCES users ON DELETE CASCADE,
+    GroupUID int REFERENCES groups ON DELETE CASCADE,
+    CHECK ((UserUID IS NULL) <> (GroupUID IS NULL)),
+    UNIQUE NULLS NOT DISTINCT (GrantGuid, ObjectType, ObjectUID, UserUID, GroupUID)
+);
+
+CREATE TABLE privilegedefinition (
+    ID uuid PRIMARY KEY,
+    Name text NOT NULL,
+    fkProduct int NOT NULL REFERENCES product
+);
+
+INSERT INTO privilegedefinition (ID, Name, fkProduct) VALUES
+    ('3d6f0b7a-1c2e-4a5b-8d9c-0e1f2a3b4c01', 'ManageOrganizations', 2),
+    ('3d6f0b7a-1c2e-4a5b-8d9c-0e1f2a3b4c02', 'ManageUsers', 2),
+    ('3d6f0b7a-1c2e-4a5b-8d9c-0e1f2a3b4c03', 'ManageLicenses', 2),
+    ('3d6f0b7a-1c2e-4a5b-8d9c-0e1f2a3b4c04', 'ViewReports', 7),
+    ('3d6f0b7a-1c2e-4a5b-8d9c-0e1f2a3b4c05', 'Dictate', 3);
+
+-- Role is a RoleTypes value.
+CREATE TABLE roleprivilegemap (
+    PrivilegeDefinition uuid NOT NULL REFERENCES privilegedefinition,
+    Role int NOT NULL REFERENCES role,
+    PRIMARY KEY (PrivilegeDefinition, Role)
+);
+
+INSERT INTO roleprivilegemap (PrivilegeDefinition, Role) VALUES
+    ('3d6f0b7a-1c2e-4a5b-8d9c-0e1f2a3b4c01', 1), ('3d6f0b7a-1c2e-4a5b-8d9c-0e1f2a3b4c02', 1),
+    ('3d6f0b7a-1c2e-4a5b-8d9c-0e1f2a3b4c03', 1), ('3d6f0b7a-1c2e-4a5b-8d9c-0e1f2a3b4c04', 6),
+    ('3d6f0b7a-1c2e-4a5b-8d9c-0e1f2a3b4c05', 2);
+
+CREATE TABLE privilege (
+    UID serial PRIMARY KEY,
+    fkPrivilegeDefinitionID uuid NOT NULL REFERENCES privilegedefinition,
+    fkGroup int NOT NULL REFERENCES groups ON DELETE CASCADE
+);
+
+-- The administrator holds every grant globally, and through the Administrators group the
+-- privileges of its role.
+INSERT INTO grants (GrantGuid, ObjectType, ObjectUID, UserUID) SELECT Guid, 0, 0, 1 FROM grantdefinition;
+INSERT INTO groups (OrganizationUID, Name, RoleUID) VALUES (1, 'Administrators', 1);
+INSERT INTO groupenrollment (GroupUID, UserUID) VALUES (1, 1);
+INSERT INTO privilege (fkPrivilegeDefinitionID, fkGroup) SELECT PrivilegeDefinition, 1 FROM roleprivilegemap WHERE Role = 1;

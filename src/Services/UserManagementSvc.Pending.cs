@@ -129,21 +129,6 @@ namespace QUASAREN.Platform.Services
             throw new NotImplementedException();
         }
 
-        public bool GetCanModifyGroup(string GroupUID)
-        {
-            throw new NotImplementedException();
-        }
-
-        public bool GetCanDeleteGroup(string GroupUID)
-        {
-            throw new NotImplementedException();
-        }
-
-        public bool GetCanCreateUserInGroup(string GroupUID)
-        {
-            throw new NotImplementedException();
-        }
-
         public string GetLicenseKey(string productGuid, string partnerGuid, string licenseTypeGuid, string organizationId, int count, int mode, DateTime expirationDate)
         {
             throw new NotImplementedException();
@@ -229,66 +214,6 @@ namespace QUASAREN.Platform.Services
             throw new NotImplementedException();
         }
 
-        public bool GetCanModifyOrganization(string OrganizationUID)
-        {
-            throw new NotImplementedException();
-        }
-
-        public bool GetCanDeleteOrganization(string OrganizationUID)
-        {
-            throw new NotImplementedException();
-        }
-
-        public bool GetCanModifySite(string SiteUID)
-        {
-            throw new NotImplementedException();
-        }
-
-        public bool GetCanDeleteSite(string SiteUID)
-        {
-            throw new NotImplementedException();
-        }
-
-        public List<GrantDefinition> GetGrantDefinitions()
-        {
-            throw new NotImplementedException();
-        }
-
-        public void InsertGrants(IEnumerable<GrantPost> grants)
-        {
-            throw new NotImplementedException();
-        }
-
-        public void DeleteGrants(IEnumerable<GrantPost> grants)
-        {
-            throw new NotImplementedException();
-        }
-
-        public List<GrantWithRevoke> GetObjectGrants(string objectType, string objectUID, Int32 skip, Int32 take)
-        {
-            throw new NotImplementedException();
-        }
-
-        public List<GrantWithRevoke> GetGlobalGrants(string grantGuid, string principalGroupUID, string principalUserUID, Int32 skip, Int32 take)
-        {
-            throw new NotImplementedException();
-        }
-
-        public List<GrantWithRevoke> GetGroupGrants(string groupUID, Int32 skip, Int32 take)
-        {
-            throw new NotImplementedException();
-        }
-
-        public List<GrantWithRevoke> GetUserGrants(string userUID, Int32 skip, Int32 take)
-        {
-            throw new NotImplementedException();
-        }
-
-        public List<Grant> GetMyGrants(string objectType, string objectUID, Int32 skip, Int32 take)
-        {
-            throw new NotImplementedException();
-        }
-
         public List<SchedulerEntry> GetSchedulerEntries(DateTime timeBegin, DateTime timeEnd, string status, string eventType, int skip, int take)
         {
             throw new NotImplementedException();
@@ -305,36 +230,6 @@ namespace QUASAREN.Platform.Services
         }
 
         public void ResetScheduledEntry(string scheduleEntryUID)
-        {
-            throw new NotImplementedException();
-        }
-
-        public List<PrivilegeDefinition> GetPrivilegeDefinitions(string productGuid, string roleUID, Int32 skip, Int32 take)
-        {
-            throw new NotImplementedException();
-        }
-
-        public List<Privilege> GetMyPrivileges(string productGuid, string privilegeGuid, Int32 skip, Int32 take)
-        {
-            throw new NotImplementedException();
-        }
-
-        public List<Privilege> GetGroupPrivileges(string groupuid, Int32 skip, Int32 take)
-        {
-            throw new NotImplementedException();
-        }
-
-        public void InsertPrivileges(string groupuid, IEnumerable<PrivilegePost> privileges)
-        {
-            throw new NotImplementedException();
-        }
-
-        public void DeletePrivileges(string groupuid, IEnumerable<PrivilegePost> privileges)
-        {
-            throw new NotImplementedException();
-        }
-
-        public List<RolePrivilegeMap> GetRolePrivilegeMaps(Int32 skip, Int32 take)
         {
             throw new NotImplementedException();
         }

@@ -141,7 +141,7 @@ namespace QUASAREN.Platform.Services
 
         public List<Group> GetGroups(string organizationUID, string siteUID, string userUID, string name, string roleUID, string hasGrantGuid, Int32 skip, Int32 take, string include)
         {
-            var filter = new Filter()
+            var filter = GrantFilter(hasGrantGuid, "(gr.ObjectType = 3 AND gr.ObjectUID = g.UID) OR (gr.ObjectType = 1 AND gr.ObjectUID = g.OrganizationUID)")
                 .Add("g.OrganizationUID = @OrganizationUID", "OrganizationUID", Database.OptionalUID(organizationUID, "organizationUID"))
                 .Add("EXISTS (SELECT 1 FROM groupenrollment e JOIN users u ON u.UID = e.UserUID WHERE e.GroupUID = g.UID AND u.SiteUID = @SiteUID)", "SiteUID", Database.OptionalUID(siteUID, "siteUID"))
                 .Add("EXISTS (SELECT 1 FROM groupenrollment e WHERE e.GroupUID = g.UID AND e.UserUID = @UserUID)", "UserUID", Database.OptionalUID(userUID, "userUID"))

@@ -15,7 +15,9 @@ namespace QUASAREN.Platform.Services
 
         public List<Organization> GetOrganizations(string name, string institutionCode, string id, string npi, string licenseType, string disabled, string hasGrantGuid, string authToken, Int32 skip, Int32 take, string include)
         {
-            var filter = new Filter()
+            var filter = GrantFilter(hasGrantGuid, "(gr.ObjectType = 1 AND gr.ObjectUID = o.UID) " +
+                    "OR (gr.ObjectType = 2 AND gr.ObjectUID IN (SELECT UID FROM site WHERE OrganizationUID = o.UID)) " +
+                    "OR (gr.ObjectType = 3 AND gr.ObjectUID IN (SELECT UID FROM groups WHERE OrganizationUID = o.UID))")
                 .Add("o.Name ILIKE @Name", "Name", name)
                 .Add("o.InstitutionCode ILIKE @InstitutionCode", "InstitutionCode", institutionCode)
                 .Add("o.Id ILIKE @Id", "Id", id)
@@ -77,7 +79,7 @@ namespace QUASAREN.Platform.Services
 
         public List<Site> GetSites(string name, string organizationUID, string hasGrantGuid, Int32 skip, Int32 take, string include)
         {
-            var filter = new Filter()
+            var filter = GrantFilter(hasGrantGuid, "(gr.ObjectType = 2 AND gr.ObjectUID = s.UID) OR (gr.ObjectType = 1 AND gr.ObjectUID = s.OrganizationUID)")
                 .Add("s.Name ILIKE @Name", "Name", name)
                 .Add("s.OrganizationUID = @OrganizationUID", "OrganizationUID", Database.OptionalUID(organizationUID, "organizationUID"));
             return Database.Query<Site>("SELECT s.* FROM site s" + filter.Where + " ORDER BY s.UID" + filter.Page(skip, take), filter.Params);
