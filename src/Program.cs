@@ -76,7 +76,8 @@ namespace QUASAREN.Platform
                 foreach (var contract in serviceClass.GetInterfaces()
                     .Where(i => i.IsDefined(typeof(ServiceContractAttribute), false)))
                 {
-                    var endpoint = host.AddServiceEndpoint(contract, new QUASARENWebHttpBinding(), baseAddress + contract.Name.Substring(1));
+                    // The trailing '/' keeps Mono from taking AuthenticationV2/... for Authentication.
+                    var endpoint = host.AddServiceEndpoint(contract, new QUASARENWebHttpBinding(), baseAddress + contract.Name.Substring(1) + "/");
                     endpoint.Behaviors.Add(new WebHttpBehavior());
                     endpoint.Behaviors.Add(errorHandler);
                 }

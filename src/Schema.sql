@@ -278,3 +278,42 @@ INSERT INTO grants (GrantGuid, ObjectType, ObjectUID, UserUID) SELECT Guid, 0, 0
 INSERT INTO groups (OrganizationUID, Name, RoleUID) VALUES (1, 'Administrators', 1);
 INSERT INTO groupenrollment (GroupUID, UserUID) VALUES (1, 1);
 INSERT INTO privilege (fkPrivilegeDefinitionID, fkGroup) SELECT PrivilegeDefinition, 1 FROM roleprivilegemap WHERE Role = 1;
+
+CREATE TABLE domain (
+    UID serial PRIMARY KEY,
+    OrganizationUID int NOT NULL REFERENCES organization ON DELETE CASCADE,
+    Name text NOT NULL,
+    UNIQUE (OrganizationUID, Name)
+);
+
+CREATE TABLE authenticationtoken (
+    UID serial PRIMARY KEY,
+    OrganizationUID int NOT NULL REFERENCES organization ON DELETE CASCADE,
+    TokenGuid uuid NOT NULL UNIQUE,
+    Name text,
+    Email text,
+    DomainUID int REFERENCES domain ON DELETE SET NULL
+);
+
+CREATE TABLE credentialntlm (
+    UID serial PRIMARY KEY,
+    UserUID int NOT NULL REFERENCES users ON DELETE CASCADE,
+    DomainUID int NOT NULL REFERENCES domain ON DELETE CASCADE,
+    Username text NOT NULL
+);
+
+CREATE UNIQUE INDEX credentialntlm_account ON credentialntlm (DomainUID, lower(Username));
+
+CREATE TABLE credentialtoken (
+    UID serial PRIMARY KEY,
+    UserUID int NOT NULL REFERENCES users ON DELETE CASCADE,
+    Token text NOT NULL UNIQUE
+);
+
+CREATE TABLE autoprovisioning (
+    UID serial PRIMARY KEY,
+    OrganizationUID int NOT NULL REFERENCES organization ON DELETE CASCADE,
+    ProductGuid uuid NOT NULL,
+    GroupUID int NOT NULL REFERENCES groups ON DELETE CASCADE,
+    UNIQUE (OrganizationUID, ProductGuid)
+);

@@ -11,10 +11,11 @@ using QUASAREN.Platform.Objects;
 namespace QUASAREN.Platform.Services
 {
     /// <summary>
-    /// Sign-in and passwords: IAuthentication's two operations are IAuthenticationV2's. The host
-    /// asks Identify for the caller of every other operation.
+    /// Sign-in and passwords: IAuthentication's two operations are IAuthenticationV2's, and
+    /// ITrustedAuthentication signs in by a credential. The host asks Identify for the caller of
+    /// every other operation.
     /// </summary>
-    public class AuthenticationSvc : IAuthentication, IAuthenticationV2
+    public class AuthenticationSvc : IAuthentication, IAuthenticationV2, ITrustedAuthentication
     {
         public const int SessionMinutes = 60;
         public const int PasswordMaxLength = 128;
@@ -128,6 +129,25 @@ namespace QUASAREN.Platform.Services
             // reliableReads asks for the reliable backend of a replicated database; this one is not
             // replicated, so it changes nothing.
             return StartSession(SignIn(WebOperationContext.Current.IncomingRequest.Headers["Authorization"]), location, productGuid);
+        }
+
+        /// <summary>
+        /// Trusted sign-in: a session, without a password, for the user whose credential the
+        /// Authorization header names: "NTLM DOMAIN\\username" or "Token token".
+        /// </summary>
+        public SessionInfo ValidateCredentials(string location, string productGuid)
+        {
+            string authorization = WebOperationContext.Current.IncomingRequest.Headers["Authorization"] ?? "";
+            Account account = null;
+            string[] ntlm = authorization.StartsWith("NTLM ", StringComparison.OrdinalIgnoreCase) ? authorization.Substring(5).Trim().Split(new[] { '\\' }, 2) : null;
+            if (ntlm != null && ntlm.Length == 2)
+                account = FindAccount("u.UID IN (SELECT c.UserUID FROM credentialntlm c JOIN domain d ON d.UID = c.DomainUID " +
+                    "WHERE lower(d.Name) = lower(@Domain) AND lower(c.Username) = lower(@Username))", new { Domain = ntlm[0], Username = ntlm[1] });
+            else if (authorization.StartsWith("Token ", StringComparison.OrdinalIgnoreCase))
+                account = FindAccount("u.UID IN (SELECT UserUID FROM credentialtoken WHERE Token = @Token)", new { Token = authorization.Substring(6).Trim() });
+            if (account == null)
+                throw NotAuthenticated("The credential is unknown.");
+            return StartSession(account, location, productGuid);
         }
 
         /// <summary>

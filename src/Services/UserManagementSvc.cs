@@ -22,10 +22,11 @@ namespace QUASAREN.Platform.Services
                 .Add("o.InstitutionCode ILIKE @InstitutionCode", "InstitutionCode", institutionCode)
                 .Add("o.Id ILIKE @Id", "Id", id)
                 .Add("o.NPI ILIKE @NPI", "NPI", npi)
+                .Add("o.UID IN (SELECT OrganizationUID FROM authenticationtoken WHERE TokenGuid = @Token)", "Token", string.IsNullOrEmpty(authToken) ? null : (object)Database.Guid(authToken, "authToken"))
                 .Add("NOT o.Disabled", "Disabled", disabled != null && disabled.Equals("false", StringComparison.OrdinalIgnoreCase) ? (object)false : null);
             var organizations = Database.Query<Organization>(
                 "SELECT o.* FROM organization o" + filter.Where + " ORDER BY o.UID" + filter.Page(skip, take), filter.Params);
-            if (include != null && include.IndexOf("Sites", StringComparison.OrdinalIgnoreCase) >= 0)
+            if (Includes(include, "Sites"))
                 foreach (var organization in organizations)
                     organization.Sites = Database.Query<Site>("SELECT * FROM site WHERE OrganizationUID = @UID ORDER BY SiteID", organization);
             return organizations;
