@@ -28,6 +28,7 @@ namespace QUASAREN.Platform
             typeof(SettingSvc),
             typeof(ConfigurationSvc),
             typeof(MessagingSvc),
+            typeof(ReportSvc),
         };
 
         /// <summary>

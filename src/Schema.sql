@@ -317,3 +317,72 @@ CREATE TABLE autoprovisioning (
     GroupUID int NOT NULL REFERENCES groups ON DELETE CASCADE,
     UNIQUE (OrganizationUID, ProductGuid)
 );
+
+-- The license types of LicenseTypeGuids.
+CREATE TABLE licensetype (
+    UID serial PRIMARY KEY,
+    Guid uuid NOT NULL UNIQUE,
+    Name text NOT NULL,
+    ProductUID int NOT NULL REFERENCES product
+);
+
+INSERT INTO licensetype (Guid, Name, ProductUID) VALUES
+    ('acc22faf-3183-4ba7-bbad-3a0380ae1a68', 'Author', 3),
+    ('d9ce4a1e-a0c7-4dfc-a6ae-4eb5d964a14d', 'NASAdministrator', 2),
+    ('6654de3f-2d28-4172-8b3c-c1aa44121e70', 'NonPhysicianAuthor', 3),
+    ('61185477-1d51-4005-b38b-15f684feb0bf', 'StreamingSpeech', 4),
+    ('38c51b7b-84e1-4340-8a28-91296a32ab74', 'DMMR', 5),
+    ('674115f5-a951-4987-a551-26237c3bd146', 'CAPD', 1),
+    ('ecff908f-20ff-47f2-9f99-2068683ea61d', 'CLU', 1),
+    ('80664f44-caba-4acd-8de2-30a027fadeea', 'TurboRecorder', 6),
+    ('989be20c-587c-4d18-a6d1-84767deccc1d', 'QuantimCAC', 1),
+    ('b46123e9-b90b-4fda-b2a3-d7c0459fad7a', 'DMicMobile', 1),
+    ('239e7bd3-1a05-483f-90b3-9e9c7f48c63f', 'DragonMedicalWorkflowEdition', 1),
+    ('7227c96a-ec09-48d3-8409-68d7f248245b', 'CaptureServicesForMobile', 1),
+    ('bea373fc-72f2-473d-aee8-583a1d1a1a8f', 'CaptureServicesForDesktop', 1),
+    ('df98429d-7ef1-4e11-ab5b-14fe58b2b98d', 'PhysicianQualityReportingSystem', 1),
+    ('799016bf-366d-4e47-81ba-bdb5009f3a16', 'ClinicalGuidelines', 1),
+    ('dcd39c48-56e2-4b21-bf63-4e3e02fade5f', 'DragonCorporateEditionTypeA', 1),
+    ('f9dc2b47-fa75-4831-a969-089777f2d17b', 'DragonCorporateEditionTypeB', 1),
+    ('15ef51a2-0403-49bb-a509-3c488b4c4508', 'DragonCorporateEditionTypeC', 1),
+    ('f23401a8-d424-46eb-8103-297c4e0693ec', 'DragonCorporateEditionTypeD', 1),
+    ('f36d0980-31ae-405d-8480-a74efcb6a8d3', 'DragonMedicalAdvisor', 1),
+    ('a83f6bdc-ef6f-43ac-924f-3e1f7841717e', 'SearchICD', 1),
+    ('597f490f-cbc6-4297-93ab-10362fe189af', 'DPISubscriptionLegal', 1),
+    ('4847823e-10fe-4291-ace1-28d130376316', 'DragonPublicSafety', 1),
+    ('54b1095a-0b9b-4f9c-a26e-7e4bf91d8c03', 'DragonNaturallySpeakingF', 1),
+    ('78246b69-6c31-45d0-8f6d-a44b171ee167', 'DragonNaturallySpeakingG', 1),
+    ('874adcb6-9487-4df2-b733-fa743b0714aa', 'CLUAdminServices', 1),
+    ('c6fbc53b-990d-452f-9805-96157c72ae55', 'CLUPurgeServices', 1),
+    ('66d2a163-1c86-44e1-be0d-91503f4cee1b', 'HCCContentPack', 1),
+    ('1d092fc7-8a42-4daf-b359-e957c0f91d83', 'CAPDContentPackB', 1),
+    ('2d1d4dad-f8d1-4de2-98b0-78aad6337b6e', 'CAPDContentPackC', 1),
+    ('200632d1-b5fd-4239-b9d0-6addfa02466d', 'CAPDContentPackD', 1),
+    ('9d3b46f1-be70-49bf-81cf-6151e56e52bf', 'CAPDContentPackE', 1);
+
+-- The secret that signs license keys, made with the database.
+CREATE TABLE licensekeysecret (
+    Secret text NOT NULL
+);
+
+INSERT INTO licensekeysecret (Secret) VALUES (gen_random_uuid()::text || gen_random_uuid()::text);
+
+-- EntityMode is an EntityModes value; LicenseKey is the imported key, once.
+CREATE TABLE license (
+    UID serial PRIMARY KEY,
+    OrganizationUID int NOT NULL REFERENCES organization ON DELETE CASCADE,
+    LicenseTypeUID int NOT NULL REFERENCES licensetype ON DELETE CASCADE,
+    PartnerUID int REFERENCES partner ON DELETE CASCADE,
+    EntityMode int NOT NULL,
+    Count int NOT NULL,
+    ExpiresOn timestamp NOT NULL,
+    LicenseKey text UNIQUE
+);
+
+-- A seat of a licence: for a user, a site or (neither) the whole organization.
+CREATE TABLE licensegrant (
+    UID serial PRIMARY KEY,
+    LicenseUID int NOT NULL REFERENCES license ON DELETE CASCADE,
+    UserUID int REFERENCES users ON DELETE CASCADE,
+    SiteUID int REFERENCES site ON DELETE CASCADE
+);

@@ -13,6 +13,8 @@ namespace QUASAREN.Platform.Services
     {
         #region User Services
 
+        private const string HoldsLicense = "EXISTS (" + LicenseGrantQuery + " WHERE lu.UID = u.UID";
+
         public List<User> GetUsers(string organizationUID, string siteUID, string groupUID, string roleUID, string login, string firstName, string lastName, string groupName, string siteName, string NPI, string hasLicense, string licenseTypeGuid, string partnerGuid, string hasNHID, string emailAddress, string exactMatch, Int32 skip, Int32 take, string include)
         {
             bool exact = "true".Equals(exactMatch, StringComparison.OrdinalIgnoreCase);
@@ -30,6 +32,12 @@ namespace QUASAREN.Platform.Services
                 .Add("u.LastName" + match + "@LastName", "LastName", pattern(lastName))
                 .Add("u.NPI" + match + "@NPI", "NPI", pattern(NPI))
                 .Add("u.EmailAddress" + match + "@EmailAddress", "EmailAddress", pattern(emailAddress))
+                .Add(HoldsLicense + ") = @HasLicense", "HasLicense",
+                    string.IsNullOrEmpty(hasLicense) ? null : (object)"true".Equals(hasLicense, StringComparison.OrdinalIgnoreCase))
+                .Add(HoldsLicense + " AND t.Guid = @LicenseTypeGuid)", "LicenseTypeGuid",
+                    string.IsNullOrEmpty(licenseTypeGuid) ? null : (object)Database.Guid(licenseTypeGuid, "licenseTypeGuid"))
+                .Add(HoldsLicense + " AND pa.Guid = @PartnerGuid)", "PartnerGuid",
+                    string.IsNullOrEmpty(partnerGuid) ? null : (object)Database.Guid(partnerGuid, "partnerGuid"))
                 .Add("(COALESCE(u.NHID, '') <> '') = @HasNHID", "HasNHID", hasNHID == null ? null : (object)"true".Equals(hasNHID, StringComparison.OrdinalIgnoreCase));
             return Database.Query<User>("SELECT u.* FROM users u" + filter.Where + " ORDER BY u.UID" + filter.Page(skip, take), filter.Params);
         }
