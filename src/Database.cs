@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Runtime.Serialization;
 using Dapper;
 using Npgsql;
+using QUASAREN.Platform.Constants;
 
 namespace QUASAREN.Platform
 {
@@ -94,9 +95,11 @@ namespace QUASAREN.Platform
         /// </summary>
         public static int Insert(string table, IDictionary<string, object> values)
         {
-            return Scalar<int>(string.Format("INSERT INTO {0} ({1}) VALUES ({2}) RETURNING UID", table,
+            int uid = Scalar<int>(string.Format("INSERT INTO {0} ({1}) VALUES ({2}) RETURNING UID", table,
                 string.Join(", ", values.Keys), string.Join(", ", values.Keys.Select(k => "@" + k))),
                 new DynamicParameters(values));
+            Services.DiagnosticsSvc.Audit(PlatformAuditEventCode.ObjectCreate, table, uid);
+            return uid;
         }
 
         /// <summary>
@@ -113,6 +116,24 @@ namespace QUASAREN.Platform
             parameters.Add("UID", uid);
             Execute(string.Format("UPDATE {0} SET {1} WHERE UID = @UID", table,
                 string.Join(", ", values.Keys.Select(k => k + " = @" + k))), parameters, what);
+            Services.DiagnosticsSvc.Audit(PlatformAuditEventCode.ObjectUpdate, table, uid);
+        }
+
+        /// <summary>
+        /// The row of the table with the UID of a path value; an unknown one answers 404.
+        /// </summary>
+        public static T Get<T>(string table, string uid, string what)
+        {
+            return Single<T>("SELECT * FROM " + table + " WHERE UID = @UID", new { UID = UID(uid, what) }, what + " " + uid);
+        }
+
+        /// <summary>
+        /// Deletes the row of the table with the UID of a path value; an unknown one answers 404.
+        /// </summary>
+        public static void Delete(string table, string uid, string what)
+        {
+            Execute("DELETE FROM " + table + " WHERE UID = @UID", new { UID = UID(uid, what) }, what + " " + uid);
+            Services.DiagnosticsSvc.Audit(PlatformAuditEventCode.ObjectDelete, table, uid);
         }
 
         /// <summary>

@@ -29,6 +29,8 @@ namespace QUASAREN.Platform
             typeof(ConfigurationSvc),
             typeof(MessagingSvc),
             typeof(ReportSvc),
+            typeof(TransferSvc),
+            typeof(DiagnosticsSvc),
         };
 
         /// <summary>
@@ -65,6 +67,8 @@ namespace QUASAREN.Platform
             FileFolder = Path.GetFullPath(fileFolder);
             Directory.CreateDirectory(FileFolder);
             Database.CreateSchemaIfMissing();
+            DiagnosticsSvc.CheckIn(true);
+            CheckInTimer = new Timer(state => DiagnosticsSvc.CheckIn(false), null, 60000, 60000);
             if (!baseAddress.EndsWith("/"))
                 baseAddress += "/";
             var hosts = Hosts = new List<ServiceHost>();
@@ -86,7 +90,13 @@ namespace QUASAREN.Platform
                 host.Open();
                 hosts.Add(host);
             }
+            DiagnosticsSvc.Log("Started at " + baseAddress);
             return hosts;
         }
+
+        /// <summary>
+        /// Checks this node in each minute.
+        /// </summary>
+        private static Timer CheckInTimer;
     }
 }

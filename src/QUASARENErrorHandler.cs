@@ -79,6 +79,7 @@ namespace QUASAREN.Platform
                     Description = error.Message
                 };
             }
+            DiagnosticsSvc.Log(detail.ErrorCode + ": " + detail.Description);
             fault = Message.CreateMessage(version, null, detail);
             var response = new HttpResponseMessageProperty { StatusCode = StatusOf(detail.ErrorCode) };
             response.Headers[HttpResponseHeader.ContentType] = "application/xml; charset=utf-8";
@@ -146,6 +147,7 @@ namespace QUASAREN.Platform
                 {
                     object request;
                     message.Properties.TryGetValue(HttpRequestMessageProperty.Name, out request);
+                    DiagnosticsSvc.Log(message.Headers.To.ToString(), true);
                     if (!m_open)
                         AuthenticationSvc.Identify(request == null ? null : ((HttpRequestMessageProperty)request).Headers["Authorization"]);
                     m_inner.DeserializeRequest(WithDeleteBody(message), parameters);

@@ -386,3 +386,86 @@ CREATE TABLE licensegrant (
     UserUID int REFERENCES users ON DELETE CASCADE,
     SiteUID int REFERENCES site ON DELETE CASCADE
 );
+
+-- Stored files (transfers, logs) are in the file folder, named by their Guid.
+CREATE TABLE clientlog (
+    LogGuid uuid PRIMARY KEY,
+    UserUID int NOT NULL REFERENCES users ON DELETE CASCADE,
+    ProductGuid uuid NOT NULL,
+    DeviceName text,
+    Filename text,
+    UploadDateTime timestamp NOT NULL
+);
+
+CREATE TABLE serverlog (
+    UID serial PRIMARY KEY,
+    LogGuid uuid NOT NULL UNIQUE,
+    ProductGuid uuid,
+    OrganizationUID int,
+    DeviceName text,
+    OriginalFilename text,
+    DateLogStart timestamp NOT NULL,
+    DateLogEnd timestamp NOT NULL,
+    Type int,
+    TaskID int
+);
+
+CREATE TABLE auditframework (
+    EventId int PRIMARY KEY,
+    FormatString text NOT NULL
+);
+
+-- Formats of the PlatformAuditEventCode events that the program records.
+INSERT INTO auditframework (EventId, FormatString) VALUES
+    (1, '{0} signed in.'),
+    (2, '{0} closed a session.'),
+    (3, 'Sign-in refused for {0}: {1}'),
+    (4, 'A session of {0} expired.'),
+    (5, '{0} {1} updated.'),
+    (7, '{0} {1} created.'),
+    (9, '{0} {1} deleted.'),
+    (13, 'The password of {0} changed ({1}).');
+
+CREATE TABLE auditevent (
+    UID serial PRIMARY KEY,
+    EventId int NOT NULL,
+    EventDate timestamp NOT NULL,
+    UserUID int,
+    Logon text,
+    Arguments text[] NOT NULL
+);
+
+CREATE TABLE clientversion (
+    UID serial PRIMARY KEY,
+    UserUID int NOT NULL REFERENCES users ON DELETE CASCADE,
+    ProductGuid uuid NOT NULL,
+    DeviceName text NOT NULL,
+    Version text NOT NULL,
+    DateSubmitted timestamp NOT NULL
+);
+
+CREATE TABLE node (
+    UID serial PRIMARY KEY,
+    NodeHostName text NOT NULL UNIQUE,
+    DateLastStarted timestamp NOT NULL,
+    DateLastCheckin timestamp NOT NULL
+);
+
+-- InProgress is a NASScheduleInProgressTypes value. The scheduled events that the code names:
+-- EventType 1 purges messages (PurgeUnreadMessageThreshold, PurgeMessagesDays), 2 purges audit
+-- events (PurgeAuditDays), 3 backs up the database (DatabaseBackupTypesEnum), 4 retries and
+-- retires mail (SMTPMessageFailureRetry, SMTPMessageRetention), 5 disables old organizations
+-- (DisableOrgsOlderThanDays).
+CREATE TABLE schedulerentry (
+    UID serial PRIMARY KEY,
+    EventType smallint NOT NULL,
+    LastDateStarted timestamp,
+    LastDateCompleted timestamp,
+    WillRunNextAt timestamp,
+    InProgress smallint NOT NULL DEFAULT 0,
+    InProgressOnNASSystem text,
+    TargetNode text
+);
+
+INSERT INTO schedulerentry (EventType, WillRunNextAt)
+    SELECT e, date_trunc('day', now() AT TIME ZONE 'utc') + interval '1 day' FROM generate_series(1, 5) e;

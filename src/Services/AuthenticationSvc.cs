@@ -6,6 +6,7 @@ using System.ServiceModel;
 using System.ServiceModel.Web;
 using System.Text;
 using Dapper;
+using QUASAREN.Platform.Constants;
 using QUASAREN.Platform.Objects;
 
 namespace QUASAREN.Platform.Services
@@ -65,8 +66,15 @@ namespace QUASAREN.Platform.Services
         {
             SessionInfo caller = null;
             if (authorization != null && authorization.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase))
-                caller = Database.Query<SessionInfo>(SessionSvc.SessionQuery + " WHERE s.SessionToken = @Token AND NOT s.Closed AND s.Expires > @Now",
-                    new { Token = authorization.Substring(7).Trim(), Now = DateTime.UtcNow }).FirstOrDefault();
+            {
+                caller = Database.Query<SessionInfo>(SessionSvc.SessionQuery + " WHERE s.SessionToken = @Token AND NOT s.Closed",
+                    new { Token = authorization.Substring(7).Trim() }).FirstOrDefault();
+                if (caller != null && caller.Expires <= DateTime.UtcNow)
+                {
+                    DiagnosticsSvc.Audit(caller, PlatformAuditEventCode.SessionTimedOut, caller.Login);
+                    caller = null;
+                }
+            }
             else
             {
                 var account = SignIn(authorization);
@@ -77,8 +85,12 @@ namespace QUASAREN.Platform.Services
             OperationContext.Current.IncomingMessageProperties[CallerProperty] = caller;
         }
 
-        private static FaultException<QUASARENExceptionDetail> NotAuthenticated(string why)
+        /// <summary>
+        /// The 401 of a refused sign-in, which is audited.
+        /// </summary>
+        private static FaultException<QUASARENExceptionDetail> NotAuthenticated(string why, string login = "", int user = 0)
         {
+            DiagnosticsSvc.Audit(new SessionInfo { UserUID = user, Login = login }, PlatformAuditEventCode.SessionRefused, login, why);
             return QUASARENErrorHandler.Fault(ExceptionErrorCode.NotAuthenticated, why);
         }
 
@@ -101,16 +113,16 @@ namespace QUASAREN.Platform.Services
             }
             var account = FindAccount("lower(u.Login) = lower(@Login)", new { Login = credentials[0] });
             if (account == null || credentials.Length < 2)
-                throw NotAuthenticated("The login or password is wrong.");
+                throw NotAuthenticated("The login or password is wrong.", credentials[0]);
             var now = DateTime.UtcNow;
             if (account.LockoutDate.HasValue && account.LockoutDate.Value.AddMinutes(account.PasswordLockoutDurationMinutes) > now)
-                throw NotAuthenticated("The user is locked out.");
+                throw NotAuthenticated("The user is locked out.", account.Login, account.UserUID);
             if (HashPassword(credentials[1], account.PasswordSalt) != account.PasswordHash)
             {
                 bool locks = account.PasswordLockoutAfterHowManyAttempts > 0 && account.FailedPasswordCount + 1 >= account.PasswordLockoutAfterHowManyAttempts;
                 Database.Execute("UPDATE users SET FailedPasswordCount = FailedPasswordCount + 1, LockoutDate = @Lockout WHERE UID = @UserUID",
                     new { account.UserUID, Lockout = locks ? now : (DateTime?)null });
-                throw NotAuthenticated("The login or password is wrong.");
+                throw NotAuthenticated("The login or password is wrong.", account.Login, account.UserUID);
             }
             if (account.FailedPasswordCount != 0 || account.LockoutDate.HasValue)
                 Database.Execute("UPDATE users SET FailedPasswordCount = 0, LockoutDate = NULL WHERE UID = @UserUID", account);
@@ -146,7 +158,7 @@ namespace QUASAREN.Platform.Services
             else if (authorization.StartsWith("Token ", StringComparison.OrdinalIgnoreCase))
                 account = FindAccount("u.UID IN (SELECT UserUID FROM credentialtoken WHERE Token = @Token)", new { Token = authorization.Substring(6).Trim() });
             if (account == null)
-                throw NotAuthenticated("The credential is unknown.");
+                throw NotAuthenticated("The credential is unknown.", authorization);
             return StartSession(account, location, productGuid);
         }
 
@@ -162,6 +174,7 @@ namespace QUASAREN.Platform.Services
             Database.Execute("INSERT INTO session (SessionToken, UserUID, ProductGuid, Location, Created, Expires) VALUES (@Token, @UserUID, @Product, @Location, @Now, @Expires)",
                 new { Token = token, account.UserUID, Product = string.IsNullOrEmpty(productGuid) ? (Guid?)null : Database.Guid(productGuid, "productGuid"), Location = location, Now = now, Expires = now.AddMinutes(SessionMinutes) });
             var session = Database.Query<SessionInfo>(SessionSvc.SessionQuery + " WHERE s.SessionToken = @Token", new { Token = token }).Single();
+            DiagnosticsSvc.Audit(session, PlatformAuditEventCode.SessionStart, account.Login);
             int expireDays = account.PasswordExpireDays > 0 ? account.PasswordExpireDays : account.PasswordMaxAgeDays;
             if (account.ChangePasswordOnFirstLogin && account.MustChangePassword)
                 session.PasswordChangeStatus = PasswordChangeStatusEnum.PasswordExpiredNoOldRequired;
@@ -213,6 +226,7 @@ namespace QUASAREN.Platform.Services
                     new { Hash = HashPassword(newPwd, salt), Salt = salt, Now = DateTime.UtcNow, Must = workflow == PasswordChangeWorkflow.AdminChange, UID = account.UserUID }, transaction);
                 transaction.Commit();
             }
+            DiagnosticsSvc.Audit(new SessionInfo { UserUID = account.UserUID, Login = account.Login }, PlatformAuditEventCode.PasswordChanged, account.Login, workflow);
         }
 
         /// <summary>

@@ -76,9 +76,10 @@ namespace QUASAREN.Platform.Services
 
         /// <summary>
         /// Stores the mail as Pending, sends it when SMTP is enabled, and then stores it as Sent;
-        /// answers the stored mail's UID. A mail that could not be sent stays Pending.
+        /// answers the stored mail's UID. A mail that could not be sent stays Pending (and throws
+        /// with throwOnFailure).
         /// </summary>
-        internal static int Mail(IEnumerable<string> recipients, string subject, string body, bool html, PlatformSettings smtp)
+        internal static int Mail(IEnumerable<string> recipients, string subject, string body, bool html, PlatformSettings smtp, bool throwOnFailure = false)
         {
             var to = string.Join(",", recipients ?? new string[0]);
             int uid = Database.Insert("email", new Dictionary<string, object>
@@ -100,7 +101,7 @@ namespace QUASAREN.Platform.Services
                     client.Send(mail);
                 }
             }
-            catch (SmtpException e)
+            catch (SmtpException e) when (!throwOnFailure)
             {
                 Console.WriteLine("Mail " + uid + " stays Pending: " + e.Message);
                 return uid;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.ServiceModel.Web;
+using QUASAREN.Platform.Constants;
 using QUASAREN.Platform.Objects;
 
 namespace QUASAREN.Platform.Services
@@ -19,6 +20,7 @@ namespace QUASAREN.Platform.Services
         {
             Database.Execute("UPDATE session SET Closed = true WHERE SessionToken = @Token AND NOT Closed",
                 new { Token = sessionToken ?? AuthenticationSvc.Caller.SessionToken }, "Session");
+            DiagnosticsSvc.Audit(PlatformAuditEventCode.SessionEnd, AuthenticationSvc.Caller.Login);
         }
 
         public SessionInfo RefreshSession()

@@ -15,8 +15,7 @@ namespace QUASAREN.Platform.Services
 
         public GetTestObj GetTestObject(string uid)
         {
-            return Database.Single<GetTestObj>("SELECT * FROM testobj WHERE UID = @UID",
-                new { UID = Database.UID(uid, "uid") }, "TestObj " + uid);
+            return Database.Get<GetTestObj>("testobj", uid, "TestObj");
         }
 
         public int InsertTestObj(PostTestObj o)
@@ -33,8 +32,7 @@ namespace QUASAREN.Platform.Services
 
         public void DeleteTestObj(string uid)
         {
-            Database.Execute("DELETE FROM testobj WHERE UID = @UID",
-                new { UID = Database.UID(uid, "uid") }, "TestObj " + uid);
+            Database.Delete("testobj", uid, "TestObj");
         }
     }
 }

@@ -32,7 +32,7 @@ namespace QUASAREN.Platform.Services
 
         public Domain GetDomain(string domainUID)
         {
-            return Database.Single<Domain>("SELECT * FROM domain WHERE UID = @UID", new { UID = Database.UID(domainUID, "domainUID") }, "Domain " + domainUID);
+            return Database.Get<Domain>("domain", domainUID, "Domain");
         }
 
         public int InsertDomain(DomainPost d)
@@ -47,7 +47,7 @@ namespace QUASAREN.Platform.Services
 
         public void DeleteDomain(string domainUID)
         {
-            Database.Execute("DELETE FROM domain WHERE UID = @UID", new { UID = Database.UID(domainUID, "domainUID") }, "Domain " + domainUID);
+            Database.Delete("domain", domainUID, "Domain");
         }
 
         #endregion
@@ -72,8 +72,7 @@ namespace QUASAREN.Platform.Services
 
         public AuthenticationToken GetAuthenticationToken(string AuthenticationTokenUID)
         {
-            return Database.Single<AuthenticationToken>("SELECT * FROM authenticationtoken WHERE UID = @UID",
-                new { UID = Database.UID(AuthenticationTokenUID, "AuthenticationTokenUID") }, "Authentication token " + AuthenticationTokenUID);
+            return Database.Get<AuthenticationToken>("authenticationtoken", AuthenticationTokenUID, "Authentication token");
         }
 
         /// <summary>
@@ -99,8 +98,7 @@ namespace QUASAREN.Platform.Services
 
         public void DeleteAuthenticationToken(string AuthenticationTokenUID)
         {
-            Database.Execute("DELETE FROM authenticationtoken WHERE UID = @UID",
-                new { UID = Database.UID(AuthenticationTokenUID, "AuthenticationTokenUID") }, "Authentication token " + AuthenticationTokenUID);
+            Database.Delete("authenticationtoken", AuthenticationTokenUID, "Authentication token");
         }
 
         #endregion
@@ -119,12 +117,12 @@ namespace QUASAREN.Platform.Services
 
         public CredentialNTLM GetCredentialNTLM(string CredentialNTLMUID)
         {
-            return Database.Single<CredentialNTLM>("SELECT * FROM credentialntlm WHERE UID = @UID", new { UID = Database.UID(CredentialNTLMUID, "CredentialNTLMUID") }, "Credential " + CredentialNTLMUID);
+            return Database.Get<CredentialNTLM>("credentialntlm", CredentialNTLMUID, "Credential");
         }
 
         public CredentialToken GetCredentialToken(string CredentialTokenUID)
         {
-            return Database.Single<CredentialToken>("SELECT * FROM credentialtoken WHERE UID = @UID", new { UID = Database.UID(CredentialTokenUID, "CredentialTokenUID") }, "Credential " + CredentialTokenUID);
+            return Database.Get<CredentialToken>("credentialtoken", CredentialTokenUID, "Credential");
         }
 
         public Int32 InsertCredentialNTLM(CredentialNTLMPost c)
@@ -149,12 +147,12 @@ namespace QUASAREN.Platform.Services
 
         public void DeleteCredentialNTLM(string CredentialNTLMUID)
         {
-            Database.Execute("DELETE FROM credentialntlm WHERE UID = @UID", new { UID = Database.UID(CredentialNTLMUID, "CredentialNTLMUID") }, "Credential " + CredentialNTLMUID);
+            Database.Delete("credentialntlm", CredentialNTLMUID, "Credential");
         }
 
         public void DeleteCredentialToken(string CredentialTokenUID)
         {
-            Database.Execute("DELETE FROM credentialtoken WHERE UID = @UID", new { UID = Database.UID(CredentialTokenUID, "CredentialTokenUID") }, "Credential " + CredentialTokenUID);
+            Database.Delete("credentialtoken", CredentialTokenUID, "Credential");
         }
 
         /// <summary>
@@ -198,7 +196,7 @@ namespace QUASAREN.Platform.Services
 
         public void DeleteAutoProvisioning(string AutoProvisioningUID)
         {
-            Database.Execute("DELETE FROM autoprovisioning WHERE UID = @UID", new { UID = Database.UID(AutoProvisioningUID, "AutoProvisioningUID") }, "Auto-provisioning " + AutoProvisioningUID);
+            Database.Delete("autoprovisioning", AutoProvisioningUID, "Auto-provisioning");
         }
 
         #endregion

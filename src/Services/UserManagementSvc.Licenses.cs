@@ -41,7 +41,7 @@ namespace QUASAREN.Platform.Services
 
         public LicenseType GetLicenseType(string LicenseTypeUID)
         {
-            return Database.Single<LicenseType>("SELECT * FROM licensetype WHERE UID = @UID", new { UID = Database.UID(LicenseTypeUID, "LicenseTypeUID") }, "License type " + LicenseTypeUID);
+            return Database.Get<LicenseType>("licensetype", LicenseTypeUID, "License type");
         }
 
         public int InsertLicenseType(LicenseType licenseType)
@@ -60,7 +60,7 @@ namespace QUASAREN.Platform.Services
 
         public void DeleteLicenseType(string LicenseTypeUID)
         {
-            Database.Execute("DELETE FROM licensetype WHERE UID = @UID", new { UID = Database.UID(LicenseTypeUID, "LicenseTypeUID") }, "License type " + LicenseTypeUID);
+            Database.Delete("licensetype", LicenseTypeUID, "License type");
         }
 
         #endregion
@@ -160,7 +160,7 @@ namespace QUASAREN.Platform.Services
 
         public void DeleteLicense(string LicenseUID)
         {
-            Database.Execute("DELETE FROM license WHERE UID = @UID", new { UID = Database.UID(LicenseUID, "LicenseUID") }, "License " + LicenseUID);
+            Database.Delete("license", LicenseUID, "License");
         }
 
         public void DeleteLicenseNMC(string licenseTypeGuid, string entityMode, string partnerGuid, string organizationUID)

@@ -62,14 +62,14 @@ namespace QUASAREN.Platform.Services
         public void DeleteUser(string userUID, bool deleteUserProfile)
         {
             int uid = Database.UID(userUID, "userUID");
-            Database.Execute("DELETE FROM users WHERE UID = @UID", new { UID = uid }, "User " + userUID);
+            Database.Delete("users", userUID, "User");
             if (deleteUserProfile)
                 Database.Execute("DELETE FROM setting WHERE Level = 'User' AND ObjectId = @UID", new { UID = uid });
         }
 
         public User GetUser(string userUID)
         {
-            return Database.Single<User>("SELECT * FROM users WHERE UID = @UID", new { UID = Database.UID(userUID, "userUID") }, "User " + userUID);
+            return Database.Get<User>("users", userUID, "User");
         }
 
         public IEnumerable<GroupEnrollment> GetGroupEnrollmentForUser(string userUID)
@@ -170,12 +170,12 @@ namespace QUASAREN.Platform.Services
 
         public void DeleteGroup(string GroupUID)
         {
-            Database.Execute("DELETE FROM groups WHERE UID = @UID", new { UID = Database.UID(GroupUID, "GroupUID") }, "Group " + GroupUID);
+            Database.Delete("groups", GroupUID, "Group");
         }
 
         public Group GetGroup(string GroupUID)
         {
-            return Database.Single<Group>("SELECT * FROM groups WHERE UID = @UID", new { UID = Database.UID(GroupUID, "GroupUID") }, "Group " + GroupUID);
+            return Database.Get<Group>("groups", GroupUID, "Group");
         }
 
         public List<int> GetGroupEnrollment(string GroupUID, Int32 skip, Int32 take)

@@ -46,14 +46,12 @@ namespace QUASAREN.Platform.Services
 
         public void DeleteOrganization(string organizationUID)
         {
-            Database.Execute("DELETE FROM organization WHERE UID = @UID",
-                new { UID = Database.UID(organizationUID, "organizationUID") }, "Organization " + organizationUID);
+            Database.Delete("organization", organizationUID, "Organization");
         }
 
         public Organization GetOrganization(string organizationUID)
         {
-            return Database.Single<Organization>("SELECT * FROM organization WHERE UID = @UID",
-                new { UID = Database.UID(organizationUID, "organizationUID") }, "Organization " + organizationUID);
+            return Database.Get<Organization>("organization", organizationUID, "Organization");
         }
 
         #endregion
@@ -103,12 +101,12 @@ namespace QUASAREN.Platform.Services
 
         public void DeleteSite(string siteUID)
         {
-            Database.Execute("DELETE FROM site WHERE UID = @UID", new { UID = Database.UID(siteUID, "siteUID") }, "Site " + siteUID);
+            Database.Delete("site", siteUID, "Site");
         }
 
         public Site GetSite(string siteUID)
         {
-            return Database.Single<Site>("SELECT * FROM site WHERE UID = @UID", new { UID = Database.UID(siteUID, "siteUID") }, "Site " + siteUID);
+            return Database.Get<Site>("site", siteUID, "Site");
         }
 
         public Int32 GetNextSiteID(string organizationUID)
@@ -133,7 +131,7 @@ namespace QUASAREN.Platform.Services
 
         public Partner GetPartner(string partnerUID)
         {
-            return Database.Single<Partner>("SELECT * FROM partner WHERE UID = @UID", new { UID = Database.UID(partnerUID, "partnerUID") }, "Partner " + partnerUID);
+            return Database.Get<Partner>("partner", partnerUID, "Partner");
         }
 
         public int InsertPartner(PartnerPost o)
@@ -150,7 +148,7 @@ namespace QUASAREN.Platform.Services
 
         public void DeletePartner(string partnerUID)
         {
-            Database.Execute("DELETE FROM partner WHERE UID = @UID", new { UID = Database.UID(partnerUID, "partnerUID") }, "Partner " + partnerUID);
+            Database.Delete("partner", partnerUID, "Partner");
         }
 
         #endregion
