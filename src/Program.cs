@@ -68,7 +68,18 @@ namespace QUASAREN.Platform
             Directory.CreateDirectory(FileFolder);
             Database.CreateSchemaIfMissing();
             DiagnosticsSvc.CheckIn(true);
-            CheckInTimer = new Timer(state => DiagnosticsSvc.CheckIn(false), null, 60000, 60000);
+            CheckInTimer = new Timer(state =>
+            {
+                try
+                {
+                    DiagnosticsSvc.CheckIn(false);
+                }
+                catch (Exception e)
+                {
+                    // A failure on the timer's thread would end the process.
+                    DiagnosticsSvc.Log("Check-in failed: " + e.Message);
+                }
+            }, null, 60000, 60000);
             if (!baseAddress.EndsWith("/"))
                 baseAddress += "/";
             var hosts = Hosts = new List<ServiceHost>();
