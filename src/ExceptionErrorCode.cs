@@ -18,8 +18,6 @@ namespace QUASAREN.Platform
         [EnumMember()]
         NotAuthenticated,
         [EnumMember()]
-        NotAuthorized,
-        [EnumMember()]
         Conflict
     }
 }

@@ -41,7 +41,6 @@ namespace QUASAREN.Platform
                 case ExceptionErrorCode.InvalidParameter: return HttpStatusCode.BadRequest;
                 case ExceptionErrorCode.NotFound: return HttpStatusCode.NotFound;
                 case ExceptionErrorCode.NotAuthenticated: return HttpStatusCode.Unauthorized;
-                case ExceptionErrorCode.NotAuthorized: return HttpStatusCode.Forbidden;
                 case ExceptionErrorCode.Conflict: return HttpStatusCode.Conflict;
                 default: return HttpStatusCode.InternalServerError;
             }
