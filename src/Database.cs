@@ -165,6 +165,14 @@ namespace QUASAREN.Platform
         {
             return string.IsNullOrEmpty(value) ? (int?)null : UID(value, what);
         }
+
+        /// <summary>
+        /// An optional Guid filter: null when it was not sent.
+        /// </summary>
+        public static Guid? OptionalGuid(string value, string what)
+        {
+            return string.IsNullOrEmpty(value) ? (Guid?)null : Guid(value, what);
+        }
     }
 
     /// <summary>
@@ -183,6 +191,21 @@ namespace QUASAREN.Platform
             m_conditions.Add(condition);
             Params.Add(name, value);
             return this;
+        }
+
+        /// <summary>
+        /// The rows from begin to end, a bound that was not sent binding nothing: those whose last
+        /// time is not before begin and whose first time is not after end.
+        /// </summary>
+        public Filter Window(string first, string last, DateTime begin, DateTime end)
+        {
+            return Add(last + " >= @Begin", "Begin", begin == DateTime.MinValue ? null : (object)begin)
+                .Add(first + " <= @End", "End", end == DateTime.MinValue ? null : (object)end);
+        }
+
+        public Filter Window(string column, DateTime begin, DateTime end)
+        {
+            return Window(column, column, begin, end);
         }
 
         public string Where

@@ -354,7 +354,7 @@ namespace QUASAREN.Platform.Services
 
         private static string NewToken()
         {
-            return Convert.ToBase64String(Guid.NewGuid().ToByteArray().Concat(Guid.NewGuid().ToByteArray()).ToArray()).TrimEnd('=').Replace('+', '-').Replace('/', '_');
+            return UserManagementSvc.Base64(Guid.NewGuid().ToByteArray().Concat(Guid.NewGuid().ToByteArray()).ToArray());
         }
 
         /// <summary>

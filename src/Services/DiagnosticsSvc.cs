@@ -94,10 +94,10 @@ namespace QUASAREN.Platform.Services
 
         public List<ClientLogInfo> GetClientLogs(string userLogin, string organizationUID, DateTime timeBegin, DateTime timeEnd, string productGuid, int skip, int take)
         {
-            var filter = Window("c.UploadDateTime", timeBegin, timeEnd)
+            var filter = new Filter().Window("c.UploadDateTime", timeBegin, timeEnd)
                 .Add("lower(u.Login) = lower(@Login)", "Login", userLogin)
                 .Add("u.OrganizationUID = @Organization", "Organization", Database.OptionalUID(organizationUID, "organizationUID"))
-                .Add("c.ProductGuid = @Product", "Product", Product(productGuid));
+                .Add("c.ProductGuid = @Product", "Product", Database.OptionalGuid(productGuid, "productGuid"));
             return Database.Query<ClientLogInfo>("SELECT c.*, u.Login AS UserLogin, concat_ws(' ', u.FirstName, u.LastName) AS UserName, p.Name AS ProductName " +
                 "FROM clientlog c JOIN users u ON u.UID = c.UserUID LEFT JOIN product p ON p.Guid = c.ProductGuid" + filter.Where +
                 " ORDER BY c.UploadDateTime" + filter.Page(skip, take), filter.Params);
@@ -112,21 +112,6 @@ namespace QUASAREN.Platform.Services
         {
             var log = Database.Single<Guid>("SELECT LogGuid FROM " + table + " WHERE LogGuid = @Log", new { Log = Database.Guid(logGuid, "logGuid") }, "Log " + logGuid);
             return new FileDownloadInfo { TransferGuid = log, FileSize = (int)new FileInfo(TransferSvc.PathOf(log.ToString())).Length };
-        }
-
-        /// <summary>
-        /// The filter of a time window; a bound that was not sent does not bind.
-        /// </summary>
-        private static Filter Window(string column, DateTime begin, DateTime end)
-        {
-            return new Filter()
-                .Add(column + " >= @Begin", "Begin", begin == DateTime.MinValue ? null : (object)begin)
-                .Add(column + " <= @End", "End", end == DateTime.MinValue ? null : (object)end);
-        }
-
-        private static object Product(string productGuid)
-        {
-            return string.IsNullOrEmpty(productGuid) ? null : (object)Database.Guid(productGuid, "productGuid");
         }
 
         #endregion
@@ -164,8 +149,7 @@ namespace QUASAREN.Platform.Services
         public List<ServerLogInfo> GetServerLogs(DateTime timeBegin, DateTime timeEnd, string productGuid, string organizationUID, string type, string taskId, int skip, int take)
         {
             var filter = ServerLogFilter(new Filter()
-                .Add("DateLogEnd >= @Begin", "Begin", timeBegin == DateTime.MinValue ? null : (object)timeBegin)
-                .Add("DateLogStart <= @End", "End", timeEnd == DateTime.MinValue ? null : (object)timeEnd)
+                .Window("DateLogStart", "DateLogEnd", timeBegin, timeEnd)
                 .Add("TaskID = @Task", "Task", Database.OptionalUID(taskId, "taskId")), productGuid, organizationUID, type);
             return ServerLogs(filter, skip, take);
         }
@@ -189,7 +173,7 @@ namespace QUASAREN.Platform.Services
 
         private static Filter ServerLogFilter(Filter filter, string productGuid, string organizationUID, string type)
         {
-            return filter.Add("ProductGuid = @Product", "Product", Product(productGuid))
+            return filter.Add("ProductGuid = @Product", "Product", Database.OptionalGuid(productGuid, "productGuid"))
                 .Add("OrganizationUID = @Organization", "Organization", Database.OptionalUID(organizationUID, "organizationUID"))
                 .Add("Type = @Type", "Type", Database.OptionalUID(type, "type"));
         }
@@ -211,7 +195,7 @@ namespace QUASAREN.Platform.Services
 
         public List<AuditEvent> GetAuditEvents(string eventIds, DateTime utcBegin, DateTime utcEnd, string organizationUID, string userLogin, int skip, int take)
         {
-            var filter = Window("a.EventDate", utcBegin, utcEnd)
+            var filter = new Filter().Window("a.EventDate", utcBegin, utcEnd)
                 .Add("a.EventId = ANY(@Ids)", "Ids", string.IsNullOrEmpty(eventIds) ? null : eventIds.Split(',').Select(id => Database.UID(id.Trim(), "eventIds")).ToArray())
                 .Add("u.OrganizationUID = @Organization", "Organization", Database.OptionalUID(organizationUID, "organizationUID"))
                 .Add("lower(a.Logon) = lower(@Login)", "Login", userLogin);
@@ -255,7 +239,7 @@ namespace QUASAREN.Platform.Services
         /// </summary>
         public IEnumerable<ClientVersionInformationInfo> GetClientVersionInformation(DateTime startDate, DateTime endDate, string organizationUID, string productGuid, string login, string mostRecentOnly, int skip, int take)
         {
-            var filter = Versions(Window("c.DateSubmitted", startDate, endDate), organizationUID, productGuid).Add("lower(u.Login) = lower(@Login)", "Login", login);
+            var filter = Versions(new Filter().Window("c.DateSubmitted", startDate, endDate), organizationUID, productGuid).Add("lower(u.Login) = lower(@Login)", "Login", login);
             bool latest = "true".Equals(mostRecentOnly, StringComparison.OrdinalIgnoreCase);
             return Database.Query<ClientVersionInformationInfo>("SELECT * FROM (SELECT " + (latest ? "DISTINCT ON (c.UserUID, c.DeviceName, c.ProductGuid) " : "") +
                 "c.*, u.Login, u.OrganizationUID FROM clientversion c JOIN users u ON u.UID = c.UserUID" + filter.Where +
@@ -265,12 +249,12 @@ namespace QUASAREN.Platform.Services
         internal static Filter Versions(Filter filter, string organizationUID, string productGuid)
         {
             return filter.Add("u.OrganizationUID = @Organization", "Organization", Database.OptionalUID(organizationUID, "organizationUID"))
-                .Add("c.ProductGuid = @Product", "Product", Product(productGuid));
+                .Add("c.ProductGuid = @Product", "Product", Database.OptionalGuid(productGuid, "productGuid"));
         }
 
         public List<string> GetDevices(string productGuid, int skip, int take)
         {
-            var filter = new Filter().Add("c.UserUID = @Me", "Me", AuthenticationSvc.Caller.UserUID).Add("c.ProductGuid = @Product", "Product", Product(productGuid));
+            var filter = new Filter().Add("c.UserUID = @Me", "Me", AuthenticationSvc.Caller.UserUID).Add("c.ProductGuid = @Product", "Product", Database.OptionalGuid(productGuid, "productGuid"));
             return Database.Query<string>("SELECT DISTINCT c.DeviceName FROM clientversion c" + filter.Where + " ORDER BY c.DeviceName" + filter.Page(skip, take), filter.Params);
         }
 

@@ -14,9 +14,7 @@ namespace QUASAREN.Platform.Services
         /// </summary>
         public List<DeviceUsageReport> GetDeviceUsage(string organizationUID, string productGuid, DateTime timeBegin, DateTime timeEnd, int skip, int take)
         {
-            var filter = DiagnosticsSvc.Versions(new Filter()
-                .Add("c.DateSubmitted >= @Begin", "Begin", timeBegin == DateTime.MinValue ? null : (object)timeBegin)
-                .Add("c.DateSubmitted <= @End", "End", timeEnd == DateTime.MinValue ? null : (object)timeEnd), organizationUID, productGuid);
+            var filter = DiagnosticsSvc.Versions(new Filter().Window("c.DateSubmitted", timeBegin, timeEnd), organizationUID, productGuid);
             return Database.Query<DeviceUsageReport>("SELECT c.DeviceName, u.Login, c.ProductGuid, (array_agg(c.Version ORDER BY c.DateSubmitted DESC))[1] AS Version, " +
                 "max(c.DateSubmitted) AS LastUsed, count(*) AS UseCount FROM clientversion c JOIN users u ON u.UID = c.UserUID" + filter.Where +
                 " GROUP BY c.DeviceName, u.Login, c.ProductGuid ORDER BY u.Login, c.DeviceName" + filter.Page(skip, take), filter.Params);

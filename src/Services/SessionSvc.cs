@@ -37,7 +37,7 @@ namespace QUASAREN.Platform.Services
         public List<SessionInfo> GetSessions(string productGuid, string excludeExpiredSessions, string login, string location)
         {
             var filter = new Filter()
-                .Add("s.ProductGuid = @ProductGuid", "ProductGuid", string.IsNullOrEmpty(productGuid) ? null : (object)Database.Guid(productGuid, "productGuid"))
+                .Add("s.ProductGuid = @ProductGuid", "ProductGuid", Database.OptionalGuid(productGuid, "productGuid"))
                 .Add("NOT s.Closed AND s.Expires > @Now", "Now", "true".Equals(excludeExpiredSessions, StringComparison.OrdinalIgnoreCase) ? (object)DateTime.UtcNow : null)
                 .Add("lower(u.Login) = lower(@Login)", "Login", login)
                 .Add("s.Location = @Location", "Location", location);

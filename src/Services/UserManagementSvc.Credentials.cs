@@ -58,7 +58,7 @@ namespace QUASAREN.Platform.Services
         {
             var filter = new Filter()
                 .Add("OrganizationUID = @OrganizationUID", "OrganizationUID", organizationUID == 0 ? null : (object)organizationUID)
-                .Add("TokenGuid = @TokenGuid", "TokenGuid", string.IsNullOrEmpty(tokenGuid) ? null : (object)Database.Guid(tokenGuid, "tokenGuid"));
+                .Add("TokenGuid = @TokenGuid", "TokenGuid", Database.OptionalGuid(tokenGuid, "tokenGuid"));
             var tokens = Database.Query<AuthenticationToken>("SELECT * FROM authenticationtoken" + filter.Where + " ORDER BY UID" + filter.Page(skip, take), filter.Params);
             foreach (var token in tokens)
             {
@@ -176,7 +176,7 @@ namespace QUASAREN.Platform.Services
         {
             var filter = new Filter()
                 .Add("OrganizationUID = @OrganizationUID", "OrganizationUID", Database.OptionalUID(organizationUID, "organizationUID"))
-                .Add("ProductGuid = @ProductGuid", "ProductGuid", string.IsNullOrEmpty(productGuid) ? null : (object)Database.Guid(productGuid, "productGuid"));
+                .Add("ProductGuid = @ProductGuid", "ProductGuid", Database.OptionalGuid(productGuid, "productGuid"));
             return Database.Query<AutoProvisioning>("SELECT * FROM autoprovisioning" + filter.Where + " ORDER BY UID" + filter.Page(skip, take), filter.Params);
         }
 

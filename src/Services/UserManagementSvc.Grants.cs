@@ -29,7 +29,7 @@ namespace QUASAREN.Platform.Services
 
         private static Filter GrantFilter(string hasGrantGuid, string objects)
         {
-            var filter = new Filter().Add(Holds(objects), "Grant", string.IsNullOrEmpty(hasGrantGuid) ? null : (object)Database.Guid(hasGrantGuid, "hasGrantGuid"));
+            var filter = new Filter().Add(Holds(objects), "Grant", Database.OptionalGuid(hasGrantGuid, "hasGrantGuid"));
             filter.Params.Add("Me", AuthenticationSvc.Caller.UserUID);
             return filter;
         }
@@ -135,7 +135,7 @@ namespace QUASAREN.Platform.Services
         {
             return Grants(new Filter()
                 .Add("gr.ObjectType = 0", "Global", 0)
-                .Add("gr.GrantGuid = @Grant", "Grant", string.IsNullOrEmpty(grantGuid) ? null : (object)Database.Guid(grantGuid, "grantGuid"))
+                .Add("gr.GrantGuid = @Grant", "Grant", Database.OptionalGuid(grantGuid, "grantGuid"))
                 .Add("gr.GroupUID = @GroupUID", "GroupUID", Database.OptionalUID(principalGroupUID, "principalGroupUID"))
                 .Add("gr.UserUID = @UserUID", "UserUID", Database.OptionalUID(principalUserUID, "principalUserUID")), skip, take);
         }
@@ -169,7 +169,7 @@ namespace QUASAREN.Platform.Services
         public List<PrivilegeDefinition> GetPrivilegeDefinitions(string productGuid, string roleUID, Int32 skip, Int32 take)
         {
             var filter = new Filter()
-                .Add("d.fkProduct = (SELECT UID FROM product WHERE Guid = @Product)", "Product", string.IsNullOrEmpty(productGuid) ? null : (object)Database.Guid(productGuid, "productGuid"))
+                .Add("d.fkProduct = (SELECT UID FROM product WHERE Guid = @Product)", "Product", Database.OptionalGuid(productGuid, "productGuid"))
                 .Add("d.ID IN (SELECT PrivilegeDefinition FROM roleprivilegemap WHERE Role = @Role)", "Role", Database.OptionalUID(roleUID, "roleUID"));
             return Database.Query<PrivilegeDefinition>("SELECT d.* FROM privilegedefinition d" + filter.Where + " ORDER BY d.Name" + filter.Page(skip, take), filter.Params);
         }
@@ -179,8 +179,8 @@ namespace QUASAREN.Platform.Services
             var filter = new Filter()
                 .Add("p.fkGroup IN (SELECT e.GroupUID FROM groupenrollment e WHERE e.UserUID = @Me)", "Me", AuthenticationSvc.Caller.UserUID)
                 .Add("p.fkPrivilegeDefinitionID IN (SELECT d.ID FROM privilegedefinition d JOIN product pr ON pr.UID = d.fkProduct WHERE pr.Guid = @Product)",
-                    "Product", string.IsNullOrEmpty(productGuid) ? null : (object)Database.Guid(productGuid, "productGuid"))
-                .Add("p.fkPrivilegeDefinitionID = @Privilege", "Privilege", string.IsNullOrEmpty(privilegeGuid) ? null : (object)Database.Guid(privilegeGuid, "privilegeGuid"));
+                    "Product", Database.OptionalGuid(productGuid, "productGuid"))
+                .Add("p.fkPrivilegeDefinitionID = @Privilege", "Privilege", Database.OptionalGuid(privilegeGuid, "privilegeGuid"));
             return Database.Query<Privilege>("SELECT p.* FROM privilege p" + filter.Where + " ORDER BY p.UID" + filter.Page(skip, take), filter.Params);
         }
 

@@ -132,7 +132,10 @@ namespace QUASAREN.Platform.Services
             return a.Length == b.Length && a.Zip(b, (x, y) => x ^ y).Aggregate(0, (d, x) => d | x) == 0;
         }
 
-        private static string Base64(byte[] bytes)
+        /// <summary>
+        /// URL-safe Base64 without padding, for keys and tokens.
+        /// </summary>
+        internal static string Base64(byte[] bytes)
         {
             return Convert.ToBase64String(bytes).TrimEnd('=').Replace('+', '-').Replace('/', '_');
         }
@@ -169,7 +172,7 @@ namespace QUASAREN.Platform.Services
                 .Add("OrganizationUID = @Organization", "Organization", Database.UID(organizationUID, "organizationUID"))
                 .Add("LicenseTypeUID = (SELECT UID FROM licensetype WHERE Guid = @Type)", "Type", Database.Guid(licenseTypeGuid, "licenseTypeGuid"))
                 .Add("EntityMode = @Mode", "Mode", Database.OptionalUID(entityMode, "entityMode"))
-                .Add("PartnerUID = (SELECT UID FROM partner WHERE Guid = @Partner)", "Partner", string.IsNullOrEmpty(partnerGuid) ? null : (object)Database.Guid(partnerGuid, "partnerGuid"));
+                .Add("PartnerUID = (SELECT UID FROM partner WHERE Guid = @Partner)", "Partner", Database.OptionalGuid(partnerGuid, "partnerGuid"));
             Database.Execute("DELETE FROM license" + filter.Where, filter.Params);
         }
 
@@ -177,7 +180,7 @@ namespace QUASAREN.Platform.Services
         {
             var filter = new Filter()
                 .Add("l.OrganizationUID = @Organization", "Organization", organizationUID)
-                .Add("t.Guid = @Type", "Type", string.IsNullOrEmpty(licenseType) ? null : (object)Database.Guid(licenseType, "licenseType"));
+                .Add("t.Guid = @Type", "Type", Database.OptionalGuid(licenseType, "licenseType"));
             return Database.Query<LicenseSummary>("SELECT t.UID AS LicenseTypeUID, t.Guid AS LicenseTypeGuid, t.Name AS LicenseTypeName, " +
                 "sum(l.Count) AS Count, (SELECT count(*) FROM licensegrant g JOIN license gl ON gl.UID = g.LicenseUID WHERE gl.LicenseTypeUID = t.UID " +
                 "AND gl.OrganizationUID = @Organization) AS Granted FROM license l JOIN licensetype t ON t.UID = l.LicenseTypeUID" + filter.Where +
@@ -207,8 +210,8 @@ namespace QUASAREN.Platform.Services
         {
             var filter = new Filter()
                 .Add("lu.UID = @User", "User", Database.OptionalUID(userUID, "userUID") ?? AuthenticationSvc.Caller.UserUID)
-                .Add("t.Guid = @Type", "Type", string.IsNullOrEmpty(licenseTypeGuid) ? null : (object)Database.Guid(licenseTypeGuid, "licenseTypeGuid"))
-                .Add("pa.Guid = @Partner", "Partner", string.IsNullOrEmpty(partnerGuid) ? null : (object)Database.Guid(partnerGuid, "partnerGuid"));
+                .Add("t.Guid = @Type", "Type", Database.OptionalGuid(licenseTypeGuid, "licenseTypeGuid"))
+                .Add("pa.Guid = @Partner", "Partner", Database.OptionalGuid(partnerGuid, "partnerGuid"));
             return Database.Query<LicenseGrant>(LicenseGrantQuery + filter.Where + " ORDER BY g.UID", filter.Params);
         }
 

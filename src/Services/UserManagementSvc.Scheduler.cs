@@ -20,8 +20,7 @@ namespace QUASAREN.Platform.Services
             if (!string.IsNullOrEmpty(status) && !Enum.TryParse(status, true, out parsed))
                 throw QUASARENErrorHandler.Fault(ExceptionErrorCode.InvalidParameter, "status must be a NASScheduleInProgressTypes: " + status);
             var filter = new Filter()
-                .Add("WillRunNextAt >= @Begin", "Begin", timeBegin == DateTime.MinValue ? null : (object)timeBegin)
-                .Add("WillRunNextAt <= @End", "End", timeEnd == DateTime.MinValue ? null : (object)timeEnd)
+                .Window("WillRunNextAt", timeBegin, timeEnd)
                 .Add("InProgress = @Status", "Status", string.IsNullOrEmpty(status) ? null : (object)(short)parsed)
                 .Add("EventType = @Type", "Type", Database.OptionalUID(eventType, "eventType"));
             return Database.Query<SchedulerEntry>("SELECT * FROM schedulerentry" + filter.Where + " ORDER BY UID" + filter.Page(skip, take), filter.Params);

@@ -35,9 +35,9 @@ namespace QUASAREN.Platform.Services
                 .Add(HoldsLicense + ") = @HasLicense", "HasLicense",
                     string.IsNullOrEmpty(hasLicense) ? null : (object)"true".Equals(hasLicense, StringComparison.OrdinalIgnoreCase))
                 .Add(HoldsLicense + " AND t.Guid = @LicenseTypeGuid)", "LicenseTypeGuid",
-                    string.IsNullOrEmpty(licenseTypeGuid) ? null : (object)Database.Guid(licenseTypeGuid, "licenseTypeGuid"))
+                    Database.OptionalGuid(licenseTypeGuid, "licenseTypeGuid"))
                 .Add(HoldsLicense + " AND pa.Guid = @PartnerGuid)", "PartnerGuid",
-                    string.IsNullOrEmpty(partnerGuid) ? null : (object)Database.Guid(partnerGuid, "partnerGuid"))
+                    Database.OptionalGuid(partnerGuid, "partnerGuid"))
                 .Add("(COALESCE(u.NHID, '') <> '') = @HasNHID", "HasNHID", hasNHID == null ? null : (object)"true".Equals(hasNHID, StringComparison.OrdinalIgnoreCase));
             return Database.Query<User>("SELECT u.* FROM users u" + filter.Where + " ORDER BY u.UID" + filter.Page(skip, take), filter.Params);
         }

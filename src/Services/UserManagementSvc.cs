@@ -23,8 +23,8 @@ namespace QUASAREN.Platform.Services
                 .Add("o.Id ILIKE @Id", "Id", id)
                 .Add("o.NPI ILIKE @NPI", "NPI", npi)
                 .Add("o.UID IN (SELECT l.OrganizationUID FROM license l JOIN licensetype t ON t.UID = l.LicenseTypeUID WHERE t.Guid = @LicenseType)",
-                    "LicenseType", string.IsNullOrEmpty(licenseType) ? null : (object)Database.Guid(licenseType, "licenseType"))
-                .Add("o.UID IN (SELECT OrganizationUID FROM authenticationtoken WHERE TokenGuid = @Token)", "Token", string.IsNullOrEmpty(authToken) ? null : (object)Database.Guid(authToken, "authToken"))
+                    "LicenseType", Database.OptionalGuid(licenseType, "licenseType"))
+                .Add("o.UID IN (SELECT OrganizationUID FROM authenticationtoken WHERE TokenGuid = @Token)", "Token", Database.OptionalGuid(authToken, "authToken"))
                 .Add("NOT o.Disabled", "Disabled", disabled != null && disabled.Equals("false", StringComparison.OrdinalIgnoreCase) ? (object)false : null);
             var organizations = Database.Query<Organization>(
                 "SELECT o.* FROM organization o" + filter.Where + " ORDER BY o.UID" + filter.Page(skip, take), filter.Params);
