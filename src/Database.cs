@@ -50,10 +50,10 @@ namespace QUASAREN.Platform
         {
             using (var db = Open())
             {
-                var found = db.Query<T>(sql, param).FirstOrDefault();
-                if (found == null)
+                var found = db.Query<T>(sql, param).Take(1).ToList();
+                if (found.Count == 0)
                     throw QUASARENErrorHandler.Fault(ExceptionErrorCode.NotFound, what + " was not found.");
-                return found;
+                return found[0];
             }
         }
 

@@ -14,7 +14,7 @@ namespace QUASAREN.Platform.Services
     public class MessagingSvc : IMessaging
     {
         /// <summary>
-        /// acked: 1 the acknowledged messages, 0 the others, -1 all.
+        /// acked: 1 the acknowledged messages, -1 the others, 0 all.
         /// </summary>
         public List<Message> GetMessages(int acked, int skip, int take)
         {
@@ -26,8 +26,8 @@ namespace QUASAREN.Platform.Services
         {
             switch ((acked ?? "").ToLowerInvariant())
             {
-                case "-1": case "all": return Count(-1);
-                case "0": case "false": return Count(0);
+                case "0": case "all": return Count(0);
+                case "-1": case "false": return Count(-1);
                 case "1": case "true": return Count(1);
                 default:
                     throw QUASARENErrorHandler.Fault(ExceptionErrorCode.InvalidParameter, "acked must be 0, all, -1, false, 1 or true: " + acked);
@@ -44,7 +44,7 @@ namespace QUASAREN.Platform.Services
         {
             return new Filter()
                 .Add("RecipientUserUID = @Me", "Me", AuthenticationSvc.Caller.UserUID)
-                .Add("(DateAcknowledged IS NOT NULL) = @Acked", "Acked", acked < 0 ? null : (object)(acked == 1));
+                .Add("(DateAcknowledged IS NOT NULL) = @Acked", "Acked", acked == 0 ? null : (object)(acked == 1));
         }
 
         public void SendMessage(MessageSendObject messageSendObject)

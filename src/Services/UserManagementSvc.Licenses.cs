@@ -73,6 +73,14 @@ namespace QUASAREN.Platform.Services
                 throw QUASARENErrorHandler.Fault(ExceptionErrorCode.InvalidParameter, "mode must be an EntityModes value and count positive.");
             string terms = string.Join("|", Database.Guid(productGuid, "productGuid"), Database.Guid(partnerGuid, "partnerGuid"),
                 Database.Guid(licenseTypeGuid, "licenseTypeGuid"), organizationId, count, mode, expirationDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
+            return Key(terms);
+        }
+
+        /// <summary>
+        /// The key of the terms, in the one spelling that every spelling of it is stored as.
+        /// </summary>
+        private static string Key(string terms)
+        {
             return Base64(Encoding.UTF8.GetBytes(terms)) + "." + Base64(Sign(terms));
         }
 
@@ -90,7 +98,7 @@ namespace QUASAREN.Platform.Services
                     string[] term = terms.Split('|');
                     return new LicenseKeyDisposition
                     {
-                        LicenseKey = licenseKey, ProductGuid = new Guid(term[0]), PartnerGuid = new Guid(term[1]), LicenseTypeGuid = new Guid(term[2]),
+                        LicenseKey = Key(terms), ProductGuid = new Guid(term[0]), PartnerGuid = new Guid(term[1]), LicenseTypeGuid = new Guid(term[2]),
                         OrganizationId = term[3], Count = int.Parse(term[4]), Mode = int.Parse(term[5]),
                         ExpirationDate = DateTime.ParseExact(term[6], "yyyy-MM-dd", CultureInfo.InvariantCulture)
                     };

@@ -19,7 +19,7 @@ namespace QUASAREN.Platform.Services
         {
             bool exact = "true".Equals(exactMatch, StringComparison.OrdinalIgnoreCase);
             string match = exact ? " = " : " ILIKE ";
-            Func<string, object> pattern = value => value == null || exact ? value : "%" + value + "%";
+            Func<string, object> pattern = value => string.IsNullOrEmpty(value) || exact ? value : "%" + value + "%";
             var filter = new Filter()
                 .Add("u.OrganizationUID = @OrganizationUID", "OrganizationUID", Database.OptionalUID(organizationUID, "organizationUID"))
                 .Add("u.SiteUID = @SiteUID", "SiteUID", Database.OptionalUID(siteUID, "siteUID"))
@@ -38,7 +38,7 @@ namespace QUASAREN.Platform.Services
                     Database.OptionalGuid(licenseTypeGuid, "licenseTypeGuid"))
                 .Add(HoldsLicense + " AND pa.Guid = @PartnerGuid)", "PartnerGuid",
                     Database.OptionalGuid(partnerGuid, "partnerGuid"))
-                .Add("(COALESCE(u.NHID, '') <> '') = @HasNHID", "HasNHID", hasNHID == null ? null : (object)"true".Equals(hasNHID, StringComparison.OrdinalIgnoreCase));
+                .Add("(COALESCE(u.NHID, '') <> '') = @HasNHID", "HasNHID", string.IsNullOrEmpty(hasNHID) ? null : (object)"true".Equals(hasNHID, StringComparison.OrdinalIgnoreCase));
             return Database.Query<User>("SELECT u.* FROM users u" + filter.Where + " ORDER BY u.UID" + filter.Page(skip, take), filter.Params);
         }
 

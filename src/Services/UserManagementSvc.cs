@@ -82,7 +82,7 @@ namespace QUASAREN.Platform.Services
         {
             var filter = GrantFilter(hasGrantGuid, "(gr.ObjectType = 2 AND gr.ObjectUID = s.UID) OR (gr.ObjectType = 1 AND gr.ObjectUID = s.OrganizationUID)")
                 .Add("s.Name ILIKE @Name", "Name", name)
-                .Add("s.OrganizationUID = @OrganizationUID", "OrganizationUID", Database.OptionalUID(organizationUID, "organizationUID"));
+                .Add("s.OrganizationUID = @OrganizationUID", "OrganizationUID", organizationUID == "0" ? null : Database.OptionalUID(organizationUID, "organizationUID"));
             return Database.Query<Site>("SELECT s.* FROM site s" + filter.Where + " ORDER BY s.UID" + filter.Page(skip, take), filter.Params);
         }
 
@@ -124,7 +124,7 @@ namespace QUASAREN.Platform.Services
         {
             var filter = new Filter()
                 .Add("Name ILIKE @Name", "Name", name)
-                .Add("Guid = @Guid", "Guid", guid == null ? null : (object)Database.Guid(guid, "guid"))
+                .Add("Guid = @Guid", "Guid", Database.OptionalGuid(guid, "guid"))
                 .Add("OrganizationUID = @OrganizationUID", "OrganizationUID", Database.OptionalUID(orgUID, "orgUID"));
             return Database.Query<Partner>("SELECT * FROM partner" + filter.Where + " ORDER BY UID" + filter.Page(skip, take), filter.Params);
         }

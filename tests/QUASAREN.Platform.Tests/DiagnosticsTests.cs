@@ -63,6 +63,7 @@ namespace QUASAREN.Platform.Tests
             var logs = m_diagnostics.GetClientLogs("admin", "1", DateTime.UtcNow.AddMinutes(-5), DateTime.UtcNow.AddMinutes(5), m_product.ToString(), 0, 0).Where(l => l.DeviceName == device).ToList();
             Assert.Equal(new[] { "trace.gz", "plain.log" }, logs.Select(l => l.Filename));
             Assert.Equal("client trace", Download(m_diagnostics.RequestClientLogDownload(log.ToString())));
+            Assert.Equal(404, m_server.Send("GET", "Diagnostics/ClientLogs/" + Guid.NewGuid()).Item1);
         }
 
         [Fact]

@@ -117,7 +117,9 @@ namespace QUASAREN.Platform.Tests
                 Key(5, DateTime.UtcNow.AddDays(-2)) + "</LicenseKey></LicenseKeyDisposition>").Item1);
 
             Import(key);
-            Assert.Contains("409", Assert.Throws<System.Net.WebException>(() => Import(key)).Message);
+            foreach (var spelling in new[] { key, key + "=" })
+                Assert.Contains("409", Assert.Throws<System.Net.WebException>(() => Import(spelling)).Message);
+            Assert.Equal(404, m_server.Send("GET", "UserManagement/LicenseGrant/" + Guid.NewGuid() + "/" + Author).Item1);
             Assert.True(Grant(m_ann));
             Assert.False(Grant(m_bob));
             m_users.RevokeLicense(Author, m_ann, (int)EntityModes.User, 0, 0);

@@ -75,14 +75,14 @@ namespace QUASAREN.Platform.Tests
             m_server.Channel<IMessaging>("Messaging").SendMessage(new MessageSendObject { RecipientUserUIDs = new System.Collections.Generic.List<int> { uid }, SubjectText = "One", MessageText = "first" });
             m_server.Channel<IMessaging>("Messaging").SendMessage(new MessageSendObject { RecipientUserUIDs = new System.Collections.Generic.List<int> { uid }, MessageText = "second" });
             var mine = m_server.Channel<IMessaging>("Messaging", Server.Basic(login, Password));
-            var messages = mine.GetMessages(-1, 0, 0);
+            var messages = mine.GetMessages(0, 0, 0);
             Assert.Equal(new[] { "first", "second" }, messages.Select(m => m.MessageText));
 
             mine.UpdateMessage(messages[0].UID.ToString(), "true");
-            Assert.Equal(new[] { "second" }, mine.GetMessages(0, 0, 0).Select(m => m.MessageText));
-            foreach (var all in new[] { "all", "-1" })
+            Assert.Equal(new[] { "second" }, mine.GetMessages(-1, 0, 0).Select(m => m.MessageText));
+            foreach (var all in new[] { "all", "0" })
                 Assert.Equal(2, mine.GetMessageCount(all));
-            foreach (var unacked in new[] { "0", "false" })
+            foreach (var unacked in new[] { "-1", "false" })
                 Assert.Equal(1, mine.GetMessageCount(unacked));
             foreach (var acked in new[] { "1", "true" })
                 Assert.Equal(1, mine.GetMessageCount(acked));

@@ -74,6 +74,7 @@ namespace QUASAREN.Platform.Tests
             m_users.UpdateSite(first.ToString(), new SitePut { City = "Salem" });
             Assert.Equal("Salem", m_users.GetSite(first.ToString()).City);
             Assert.Equal(new[] { 1, 2 }, m_users.GetSites("", organization.ToString(), null, 0, 0, null).Select(s => s.SiteID));
+            Assert.Contains(m_users.GetSites("", "0", null, 0, 0, null), s => s.UID == first);
             Assert.Equal(2, m_users.GetOrganizations("", "IC-Sites%", null, null, null, null, null, null, 0, 0, "Sites")
                 .Single(o => o.UID == organization).Sites.Count);
             m_users.DeleteSite(first.ToString());
@@ -90,7 +91,7 @@ namespace QUASAREN.Platform.Tests
             Assert.True(m_users.CheckLoginAvailability(login.ToUpper()));
             Assert.Equal(409, m_server.Send("POST", "UserManagement/Users", "<User xmlns=\"http://schemas.datacontract.org/2004/07/QUASAREN.Platform.Objects\"><Login>" + login + "</Login><OrganizationUID>" + organization + "</OrganizationUID><Password>x</Password></User>").Item1);
 
-            Assert.Single(m_users.GetUsers(organization.ToString(), null, null, null, null, "irstuser", null, null, "clin", null, null, null, null, null, null, null, 0, 0, null));
+            Assert.Single(m_users.GetUsers(organization.ToString(), null, null, null, null, "irstuser", null, null, "clin", "", null, null, null, "", null, null, 0, 0, null));
             Assert.Empty(m_users.GetUsers(organization.ToString(), null, null, null, null, "irstuser", null, null, null, null, null, null, null, null, null, "true", 0, 0, null));
             m_users.UpdateUser(uid.ToString(), new UserPut { LastName = "Changed" });
             Assert.Equal("Changed", m_users.GetUser(uid.ToString()).LastName);
@@ -135,6 +136,7 @@ namespace QUASAREN.Platform.Tests
             Assert.NotEqual(Guid.Empty, partner.Guid);
             m_users.UpdatePartner(uid.ToString(), new PartnerPut { Name = "Renamed" });
             Assert.Equal("Renamed", m_users.GetPartners("", partner.Guid.ToString(), null, 0, 0).Single().Name);
+            Assert.Contains(m_users.GetPartners("", "", null, 0, 0), p => p.UID == uid);
             m_users.DeletePartner(uid.ToString());
             Assert.Empty(m_users.GetPartners("", partner.Guid.ToString(), null, 0, 0));
         }
