@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using System.Security.Cryptography;
 using System.Data;
+using System.Configuration;
 
 namespace QUASAREN.Platform
 {
@@ -14,11 +15,12 @@ namespace QUASAREN.Platform
     public static class ConnectionStringEncryptor
     {
         /// <summary>
-        /// DES requires an 8-byte key and an 8-byte IV; ASCII yields one byte per character, so
-        /// each string must stay exactly 8 characters.
+        /// DES requires an 8-byte key and an 8-byte IV, read from the DBStringKey and DBStringVector
+        /// settings, not kept in the binary; ASCII yields one byte per character, so each must stay
+        /// exactly 8 characters.
         /// </summary>
-        private static string m_keyString = "CHANGEME"; // Exactly 8 bytes
-        private static string m_vectorString = "CHANGEIV"; // Exactly 8 bytes
+        private static string m_keyString = ConfigurationManager.AppSettings["DBStringKey"]; // Exactly 8 bytes
+        private static string m_vectorString = ConfigurationManager.AppSettings["DBStringVector"]; // Exactly 8 bytes
 
         /// <summary>
         /// Setting names under which encrypted connection strings are looked up.
@@ -36,9 +38,8 @@ namespace QUASAREN.Platform
 
             encKey = System.Text.Encoding.ASCII.GetBytes(m_keyString);
             encVector = System.Text.Encoding.ASCII.GetBytes(m_vectorString);
-            // ASCII turns any non-ASCII character into '?', so such characters do not survive a
-            // round trip.
-            valueByteArray = System.Text.Encoding.ASCII.GetBytes(value);
+            // UTF-8 keeps every character, and gives ASCII text one byte per character.
+            valueByteArray = System.Text.Encoding.UTF8.GetBytes(value);
 
             try
             {
@@ -98,7 +99,7 @@ namespace QUASAREN.Platform
 
                 Byte[] decryptedArray = ms.ToArray();
 
-                returnValue = System.Text.Encoding.ASCII.GetString(decryptedArray);
+                returnValue = System.Text.Encoding.UTF8.GetString(decryptedArray);
                 ms.Close();
                 cs.Close();
             }

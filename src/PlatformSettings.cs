@@ -28,25 +28,42 @@ namespace QUASAREN.Platform
             this.DragonProfessionalHostedEnvironment = false;
         }
 
+        [DataMember]
         public int PurgeUnreadMessageThreshold { get; set; }
+        [DataMember]
         public string SMTPDefaultFromAccount { get; set; }
+        [DataMember]
         public string SMTPHost { get; set; }
         /// <summary>
         /// A string, so the port is not range-checked here.
         /// </summary>
+        [DataMember]
         public string SMTPPort { get; set; }
+        [DataMember]
         public bool SMTPEnableSSL { get; set; }
+        [DataMember]
         public bool SMTPUseDefaultCredentials { get; set; }
+        [DataMember]
         public string SMTPUsername { get; set; }
+        [DataMember]
         public string SMTPPassword { get; set; }
+        [DataMember]
         public int SMTPMessageFailureRetry { get; set; }
+        [DataMember]
         public int SMTPMessageRetention { get; set; }
+        [DataMember]
         public int DisableOrgsOlderThanDays { get; set; }
+        [DataMember]
         public bool SMTPEnabled { get; set; }
+        [DataMember]
         public bool DisableQUASARENDatabaseBackupManagement { get; set; }
+        [DataMember]
         public string NMCBaseURL { get; set; }
+        [DataMember]
         public int PurgeConvertedUsageTxThresholdDays { get; set; }
+        [DataMember]
         public bool NMCAdminSecuritySetting { get; set; }
+        [DataMember]
         public bool DragonProfessionalHostedEnvironment { get; set; }
 
         /// <summary>

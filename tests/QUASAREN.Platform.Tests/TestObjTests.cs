@@ -50,7 +50,7 @@ namespace QUASAREN.Platform.Tests
         [Fact]
         public void ConnectionStringEncryptorRoundTripsAndRefusesNonBase64()
         {
-            const string plain = "Host=localhost;Database=quasaren";
+            const string plain = "Host=localhost;Database=quasaren;Password=p\u00e4ss";
             Assert.Equal(plain, ConnectionStringEncryptor.Decrypt(ConnectionStringEncryptor.Encrypt(plain)));
             Assert.Equal("", ConnectionStringEncryptor.Decrypt("not base64!"));
         }
