@@ -93,21 +93,21 @@ namespace QUASAREN.Platform
     {
         #region IEqualityComparer<OrganizationAndSiteSearchInfo> Members
 
-        public bool Equals(OrganizationAndSiteSearchInfo b1, OrganizationAndSiteSearchInfo b2)
+        public bool Equals(OrganizationAndSiteSearchInfo x, OrganizationAndSiteSearchInfo y)
         {
             // A null argument throws NullReferenceException here; callers must pass non-null
             // items.
-            if (b1.OrganizationUID == b2.OrganizationUID)
+            if (x.OrganizationUID == y.OrganizationUID)
                 return true;
             else
                 return false;
         }
 
-        public int GetHashCode(OrganizationAndSiteSearchInfo p)
+        public int GetHashCode(OrganizationAndSiteSearchInfo obj)
         {
             // Hashes the same single field that Equals compares, which keeps equal items in the
             // same bucket.
-            return p.OrganizationUID.GetHashCode();
+            return obj.OrganizationUID.GetHashCode();
         }
 
         #endregion
