@@ -2,8 +2,6 @@ namespace QUASAREN.Platform
 {
     using System.Runtime.Serialization;
 
-    using QUASAREN.Platform;
-
     /// <summary>
     /// Platform-wide mail, purge and hosting settings.
     /// </summary>
